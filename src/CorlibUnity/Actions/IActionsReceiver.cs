@@ -1,0 +1,4 @@
+public interface IActionsReceiver : ITouchHierarchi
+{
+    void onAction(int actionId);
+}

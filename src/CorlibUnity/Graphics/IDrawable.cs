@@ -1,0 +1,6 @@
+public interface IDrawable : IObject3D, IPreDrawable
+{
+    // methods
+
+    void useDefaultShader();
+}

@@ -1,0 +1,5 @@
+public interface IMain
+{
+    void release();
+    void process();
+}

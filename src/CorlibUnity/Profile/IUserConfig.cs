@@ -1,0 +1,9 @@
+public interface IUserConfig
+{
+    #region IUserConfig interface
+
+    void saveToStream(System.IO.BinaryWriter bin);
+    void loadFromStream(System.IO.BinaryReader bin);
+
+    #endregion
+}

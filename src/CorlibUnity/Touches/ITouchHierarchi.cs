@@ -1,0 +1,4 @@
+public interface ITouchHierarchi
+{
+    bool isTouchEnabled();
+}

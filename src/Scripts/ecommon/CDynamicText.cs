@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class CDynamicText : CText
+{
+	public CDynamicText( CFont font )
+		: base( font )
+	{
+		meshes = null;
+	}
+
+	public override void setTextEx( string text, E_HALIGN horAlign, E_VALIGN verAlign, float maxWidth )
+	{
+		size = Vector3.zero;
+		min = Vector3.zero;
+
+		LinkedList<SCharLocate> chars = locateChars( text, horAlign, verAlign, maxWidth );
+
+		if ( chars!=null && chars.Count>0 )
+		{
+			meshes  = new Mesh[chars.Count];
+			posites = new Vector2[chars.Count];
+			int i = 0;
+			LinkedListNode<SCharLocate> lc = chars.First;
+			while ( lc!=null )
+			{
+				meshes[i]		= lc.Value.ch.getMesh();
+				posites[i]		= lc.Value.posite;
+				lc = lc.Next;
+				++i;
+			}
+			min = meshes[0].bounds.min;
+			for ( int j=0; j<meshes.Length; j++ )
+			{
+				if ( size.x<meshes[j].bounds.size.x )
+					size.x = meshes[j].bounds.size.x;
+				if ( size.y<meshes[j].bounds.size.y )
+					size.y = meshes[j].bounds.size.y;
+				if ( size.z<meshes[j].bounds.size.z )
+					size.z = meshes[j].bounds.size.z;
+			}
+		}
+		else
+		{
+			meshes = null;
+		}
+	}
+
+	public override Vector3 getSize()
+	{
+		return size;
+	}
+
+	public override Vector3 getMin()
+	{
+		return min;
+	}
+
+	protected override Mesh getMesh()
+	{
+		return null;
+	}
+
+	protected override Mesh[] getMultiMesh()
+	{
+		return meshes;
+	}
+
+	protected override Vector2[] getMultiPosite()
+	{
+		return posites;
+	}
+
+	private Mesh  [] meshes;
+	private Vector2[] posites;
+	private Vector3 min;
+	private Vector3 size;
+}
