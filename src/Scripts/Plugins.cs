@@ -62,7 +62,7 @@ public static class Plugins
         try
         {
 
-            if (Config.getParams().plugins == E_PLUGINS.PLATFORM)
+            if (Config.getParams().plugins == E_PLUGINS.RELEASE)
             {
 
                 if (Platform.getCurrent() == E_PLATFORM.IOS)

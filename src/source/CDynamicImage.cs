@@ -64,7 +64,7 @@ public class CDynamicImage : CImage
 
   public void setProgress(float _progress)
   {
-    if (type != E_DYNAMIC_IMAGE.NONE && progress != _progress) {
+    if (type != E_DYNAMIC_IMAGE.NORMAL && progress != _progress) {
       progress  = _progress;
       Vector3[] vertices = baseMesh.vertices;
       Vector2[] uv = baseMesh.uv;
@@ -100,7 +100,7 @@ public class CDynamicImage : CImage
 
   protected override Mesh getMesh()
   {
-    if (type == E_DYNAMIC_IMAGE.NONE || progress == 1) {
+    if (type == E_DYNAMIC_IMAGE.NORMAL || progress == 1) {
       return baseMesh;
     }
     else {

@@ -147,15 +147,15 @@ public class CMessage : CBack, IActionsReceiver, ITouchHierarchi
         } else if (texts.Length == 1 && buts.Length == 1) {
             buttons = new CPart[1];
             buttons[0] = new CPart();
-            buttons[0].sprite = new CButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, this, 0, -1, buts[0] ? 5 : 7, buts[0] ? 6 : 8);
+            buttons[0].sprite = new CButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, this, 0, -1, buts[0] ? 5 : 7, buts[0] ? 6 : 8, buts[0] ? 5 : 7);
             createBack(Render.getWidth() * 0.38f, text.getSizeY() + buttons[0].sprite.getSizeY() * 0.85f);
             textDelta.y = (getSizeY() - buttons[0].sprite.getSizeY() / 2f) / 2f + buttons[0].sprite.getSizeY() / 2f;
         } else if (texts.Length == 1 && buts.Length == 2) {
             buttons = new CPart[2];
             buttons[0] = new CPart();
-            buttons[0].sprite = new CButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, this, 0, -1, buts[0] ? 5 : 7, buts[0] ? 6 : 8);
+            buttons[0].sprite = new CButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, this, 0, -1, buts[0] ? 5 : 7, buts[0] ? 6 : 8, buts[0] ? 5 : 7);
             buttons[1] = new CPart();
-            buttons[1].sprite = new CButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, this, 1, -1, buts[1] ? 5 : 7, buts[1] ? 6 : 8);
+            buttons[1].sprite = new CButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, this, 1, -1, buts[1] ? 5 : 7, buts[1] ? 6 : 8, buts[1] ? 5 : 7);
             quitIndex = buts[0] ? 1 : 0;
             createBack(Render.getWidth() * 0.38f, text.getSizeY() + buttons[0].sprite.getSizeY() * 0.85f);
             textDelta.y = (getSizeY() - buttons[0].sprite.getSizeY() / 2f) / 2f + buttons[0].sprite.getSizeY() / 2f;
@@ -164,12 +164,12 @@ public class CMessage : CBack, IActionsReceiver, ITouchHierarchi
         } else if (texts.Length == 4 && buts.Length == 0) {
             buttons = new CPart[3];
             buttons[0] = new CPart();
-            buttons[0].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 0, -1, 9, 10);
+            buttons[0].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 0, -1, 9, 10, 9);
             buttons[1] = new CPart();
-            buttons[1].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 1, -1, 9, 10);
+            buttons[1].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 1, -1, 9, 10, 9);
             buttons[1].sprite.setTransform(E_TRANSFORM.MIRROR);
             buttons[2] = new CPart();
-            buttons[2].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 2, -1, 9, 10);
+            buttons[2].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 2, -1, 9, 10, 9);
             createBack(buttons[0].sprite.getSizeX() * 1.25f, text.getSizeY() + buttons[0].sprite.getSizeY() * 5f);
             float gap = (getSizeY() - text.getSizeY() - buttons[0].sprite.getSizeY() * 3f) / 5f;
             float y;

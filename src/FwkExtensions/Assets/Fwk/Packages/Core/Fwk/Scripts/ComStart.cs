@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ComStart : MonoBehaviour
+{
+    void Awake ()
+    {
+        Fwk.startInit( typeof( CGame ), typeof( CUserConfig ) );
+    }
+}
