@@ -70,7 +70,7 @@ public class CGame : CRelator, IMain
 
 	private CLoc loc;
 
-	private CConnector connector;
+	private IConnection connector;
 	
 	
 	private CGan gan;
@@ -165,7 +165,7 @@ public class CGame : CRelator, IMain
 
                 if (Fwk.getResMgr().isCacheDone())
                 {
-   					connector = new CConnector();  
+   					connector = Plugins.getCon();  
    					
 					load();
 
@@ -273,7 +273,7 @@ public class CGame : CRelator, IMain
 		save();
 	}
 
-	public CConnector getCon()
+	public IConnection getCon()
 	{
 		return connector;
 	}

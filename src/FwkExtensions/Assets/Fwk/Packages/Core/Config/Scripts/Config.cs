@@ -151,12 +151,12 @@ public static class Config
         stream.Position = 0;
         Crypt.encrypt( stream, E_CRYPT.AES_256, CRYPT_KEY, CRYPT_IV );
 
-        if ( !Directory.Exists( Application.dataPath + "/resources" ) )
+        if ( !Directory.Exists( Application.dataPath + "/Resources" ) )
         {
-            Directory.CreateDirectory( Application.dataPath + "/resources" );
+            Directory.CreateDirectory( Application.dataPath + "/Resources" );
         }
 
-        FileStream file = new FileStream( Application.dataPath + "/resources/config.bytes", FileMode.Create, FileAccess.Write );
+        FileStream file = new FileStream( Application.dataPath + "/Resources/config.bytes", FileMode.Create, FileAccess.Write );
         file.Write(stream.GetBuffer(), 0, (int)stream.Length);
         file.Close();
         stream.Close();

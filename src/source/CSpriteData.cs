@@ -1,0 +1,6 @@
+public class CSpriteData
+{
+  public CFrame[] frames;
+  public int[][] animates;
+  public float[] times;
+}
