@@ -70,7 +70,7 @@ public class CGan
 		
 		messagesToSend = new LinkedList<CStatisticMessage>();
 
-		gameVersion = getGameVersion();
+		gameVersion = string.Empty;
 		
 		load();
 		if (getGameVersion() != gameVersion)
