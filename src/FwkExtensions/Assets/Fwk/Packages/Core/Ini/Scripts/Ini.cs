@@ -321,9 +321,7 @@ public static class Ini
                 }
                 else
                 {
-                    symbols = new char[2];
-                    symbols[0] = (char)int1;
-                    symbols[1] = (char)int2;
+                    stream.Position -= 2;
                     return E_FORMAT.BYTES;
                 }
             }
