@@ -151,4 +151,9 @@ public static class CTestGame
 
     public const string CONNECTION_SUCCESS = "click 319 502";
     public const string CONNECTION_FAIL = "click 449 502";
+
+    public static void forgetOldDialogs()
+    {
+        ((LinkedList<int>)typeof(CGuiDialog).GetField("ids", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+    }
 }
