@@ -9,6 +9,10 @@ using Xunit;
 
 public static class CTestGame
 {
+    static CTestGame()
+    {
+    }
+
     public static readonly string dataPath = makeData();
     public static readonly string savePath = Path.Combine(Path.GetDirectoryName(dataPath), "Save");
     static readonly byte[] shippedConfig = File.ReadAllBytes(Path.Combine(dataPath, "Resources", "config.bytes"));
@@ -41,7 +45,7 @@ public static class CTestGame
         info.param.purchasesData1 = "";
         info.param.purchasesData2 = "";
         info.param.resourcesCryptKey = "PLACEHOLDER_RESOURCE_CRYPT_KEY32";
-        info.param.resourcesCryptIV = "PLACEHOLDER_RESOURCE_CRYPT_IV_32";
+        info.param.resourcesCryptIV = "PLACEHOLDER_IV16";
         info.param.downloadPath = "";
         info.param.facebookAppId = "";
         CUserConfig user = new CUserConfig();
@@ -87,18 +91,17 @@ public static class CTestGame
             File.WriteAllBytes(configPath, shippedConfig);
         }
         typeof(Fwk).GetField("exception", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        before = new HashSet<CObject>(CObject.getAll());
+        ((LinkedList<int>)typeof(CGuiDialog).GetField("ids", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        CObject.getAll().Clear();
         CPlayer.start(dataPath);
     }
-
-    static HashSet<CObject> before = new HashSet<CObject>();
 
     public static T live<T>() where T : CObject
     {
         T found = null;
         foreach (CObject obj in CObject.getAll())
         {
-            if (obj is T && !before.Contains(obj) && !obj.isReleased())
+            if (obj is T && !obj.isReleased())
             {
                 found = (T)obj;
             }
@@ -152,8 +155,4 @@ public static class CTestGame
     public const string CONNECTION_SUCCESS = "click 319 502";
     public const string CONNECTION_FAIL = "click 449 502";
 
-    public static void clearDialogs()
-    {
-        ((LinkedList<int>)typeof(CGuiDialog).GetField("ids", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-    }
 }

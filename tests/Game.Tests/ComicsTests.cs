@@ -7,7 +7,6 @@ public class ComicsTests
 
     static CComicsScene comics()
     {
-        CTestGame.clearDialogs();
         CTestGame.toMenu();
         CTestGame.run(CTestGame.CONNECTION_SUCCESS, "frames 5", "click 384 234", "frames 100");
         return CTestGame.live<CComicsScene>();

@@ -7,16 +7,9 @@ using Xunit;
 
 public class ConsoleTests
 {
-    internal static void start(Action<Config.CInfo> change = null, bool keepSave = false)
-    {
-        ((LinkedList<int>)typeof(CGuiDialog).GetField("ids", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        CObject.getAll().Clear();
-        CTestGame.start(change, keepSave);
-    }
-
     internal static void toMenu()
     {
-        start();
+        CTestGame.start();
         CTestGame.run("frames 60", CTestGame.CONNECTION_SUCCESS, "frames 100");
     }
 
@@ -38,7 +31,7 @@ public class ConsoleTests
     [Fact]
     public void typedCommandsAreAnsweredAndConfigCommandsRunAtStart()
     {
-        start(c => { c.commands.AddLast("plugins"); c.commands.AddLast("nothing"); });
+        CTestGame.start(c => { c.commands.AddLast("plugins"); c.commands.AddLast("nothing"); });
         CTestGame.run("frames 60", CTestGame.CONNECTION_SUCCESS, "frames 100");
         string text = consoleText();
         Assert.Contains("\" > Mode: TEST\"", text);
@@ -80,7 +73,7 @@ public class ConsoleTests
         Assert.True(Fwk.getCsl().isShowed());
         Assert.Contains("#FF0000FF \"broken\"", CTestGame.run("frames 2", "screen"));
 
-        start(keepSave: true);
+        CTestGame.start(keepSave: true);
         CTestGame.run("frames 60");
         Assert.True(Fwk.getCsl().isShowed());
         Assert.Null(CTestGame.live<CGame>());
@@ -108,7 +101,7 @@ public class ConsoleTests
     [Fact]
     public void releaseConfigPrintsAndHasNoDebugConsole()
     {
-        start(c => c.debugEnable = false);
+        CTestGame.start(c => c.debugEnable = false);
         string output = CTestGame.run("frames 60", CTestGame.CONNECTION_SUCCESS, "frames 30");
         Assert.IsType<CReleaseConsole>(Fwk.getCsl());
         Assert.IsType<CReleaseLogger>(Fwk.getLog());

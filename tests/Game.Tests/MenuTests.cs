@@ -21,7 +21,6 @@ public static class Peek
 
     public static void start(bool keepSave = false)
     {
-        CTestGame.clearDialogs();
         CTestGame.start(keepSave: keepSave);
     }
 
@@ -49,7 +48,6 @@ public class MenuTests
 
     static string menu()
     {
-        CTestGame.clearDialogs();
         CTestGame.toMenu();
         return CTestGame.run(CTestGame.CONNECTION_SUCCESS, "frames 5");
     }
@@ -57,7 +55,6 @@ public class MenuTests
     [Fact]
     public void readSwitchesToComicsWithItsMusic()
     {
-        CTestGame.clearDialogs();
         CTestGame.toMenu();
         CTestGame.run(READ, "frames 5");
         Assert.NotNull(CTestGame.live<CMenuScene>());

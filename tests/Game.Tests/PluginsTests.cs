@@ -18,7 +18,7 @@ public class PluginsTests
     [Fact]
     public void debugPluginsAnswerFromTheirDialogs()
     {
-        ConsoleTests.start();
+        CTestGame.start();
         CTestGame.run("frames 60", CTestGame.CONNECTION_SUCCESS, "frames 30");
         Assert.Equal(Plugins.E_MODE.TEST, Plugins.getMode());
         Assert.Equal(E_RESULT.FAIL, answer(() => Plugins.getCon().check(), "Fail", Plugins.getCon().getResult));
@@ -46,7 +46,7 @@ public class PluginsTests
     [Fact]
     public void webPluginsSendStatisticsWithoutDialogs()
     {
-        ConsoleTests.start(c => c.param.plugins = E_PLUGINS.WEB);
+        CTestGame.start(c => c.param.plugins = E_PLUGINS.WEB);
         CTestGame.run("frames 200");
         Assert.Equal(Plugins.E_MODE.WEB, Plugins.getMode());
         Assert.IsType<CWebConnection>(Plugins.getCon());
@@ -60,7 +60,7 @@ public class PluginsTests
     {
         try
         {
-            ConsoleTests.start(c => c.param.plugins = E_PLUGINS.RELEASE);
+            CTestGame.start(c => c.param.plugins = E_PLUGINS.RELEASE);
             string output = CTestGame.run("frames 200");
             Assert.Equal(Plugins.E_MODE.ANDROID, Plugins.getMode());
             Assert.IsType<CAndroidConnection>(Plugins.getCon());

@@ -49,7 +49,7 @@ public class StatisticsTests
     [Fact]
     public void eventsAreSentAfterTheConnectionCheckSucceeds()
     {
-        ConsoleTests.start();
+        CTestGame.start();
         CTestGame.run("frames 60", CTestGame.CONNECTION_SUCCESS, "frames 30");
         Assert.Empty(gan().messagesToSend);
         string console = ConsoleTests.consoleText();
@@ -63,18 +63,18 @@ public class StatisticsTests
     [Fact]
     public void failedCheckKeepsTheQueueAndSendsAtMostHundred()
     {
-        ConsoleTests.start();
+        CTestGame.start();
         CTestGame.run("frames 60", CTestGame.CONNECTION_FAIL, "frames 30");
         Assert.Equal(new[] { "install", "run" }, gan().messagesToSend.Select(m => m.property));
         Assert.DoesNotContain("GAN:", ConsoleTests.consoleText());
         Assert.Equal(2, storedCount());
 
-        ConsoleTests.start(keepSave: true);
+        CTestGame.start(keepSave: true);
         CTestGame.run("frames 60", CTestGame.CONNECTION_FAIL, "frames 30");
         Assert.Equal(new[] { "install", "run", "run" }, gan().messagesToSend.Select(m => m.property));
 
         writeStats("0.9_ANDROID", 250);
-        ConsoleTests.start(keepSave: true);
+        CTestGame.start(keepSave: true);
         CTestGame.run("frames 60", CTestGame.CONNECTION_SUCCESS, "frames 30");
         Assert.Equal(152, gan().messagesToSend.Count);
         Assert.Equal("old100", gan().messagesToSend.First.Value.property);
@@ -89,7 +89,7 @@ public class StatisticsTests
     public void storedQueueIsCutAtTheLimit()
     {
         writeStats("unknown_ANDROID", 25010);
-        ConsoleTests.start(keepSave: true);
+        CTestGame.start(keepSave: true);
         CTestGame.run("frames 30");
         Assert.Equal(25011, gan().messagesToSend.Count);
         Assert.Equal(25000, storedCount());
