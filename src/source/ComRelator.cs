@@ -11,56 +11,31 @@ public class ComRelator : MonoBehaviour
 
   void Update()
   {
-    if (update)
-    {
-      try
-      {
-        relator.onUpdate();
-      }
-      catch (Exception e)
-      {
-        Fwk.makeException(e);
-      }
-    }
+    send(update, relator.onUpdate);
   }
 
   void OnGUI()
   {
-    if (gui)
-    {
-      try
-      {
-        relator.onGui();
-      }
-      catch (Exception e)
-      {
-        Fwk.makeException(e);
-      }
-    }
+    send(gui, relator.onGui);
   }
 
   void OnApplicationPause(bool paused)
   {
-    if (pause)
-    {
-      try
-      {
-        relator.onPause(paused);
-      }
-      catch (Exception e)
-      {
-        Fwk.makeException(e);
-      }
-    }
+    send(pause, () => relator.onPause(paused));
   }
 
   void OnApplicationQuit()
   {
-    if (quit)
+    send(quit, relator.onQuit);
+  }
+
+  private void send(bool enabled, Action message)
+  {
+    if (enabled)
     {
       try
       {
-        relator.onQuit();
+        message();
       }
       catch (Exception e)
       {

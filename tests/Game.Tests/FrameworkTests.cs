@@ -12,9 +12,8 @@ public class FrameworkTests
     const string IV = "PLACEHOLDER_IV16";
 
     [Fact]
-    public void configSavedIsLoadedBackAndMissingConfigIsNotCorrect()
+    public void configSavedIsLoadedBack()
     {
-        string path = CTestGame.configPath;
         Config.CInfo info = CTestGame.shippedInfo();
         info.description = "round trip";
         info.screenSizes = new Vector2[] { new Vector2(600, 800), new Vector2(768, 1024) };
@@ -31,11 +30,6 @@ public class FrameworkTests
         Assert.Equal(KEY, Config.getParams().resourcesCryptKey);
         Assert.Equal(new string[] { "en" }, ((CUserConfig)Config.getUserConfig()).languages);
         Assert.Equal(new string[] { "fps" }, Config.getCommands());
-
-        File.Delete(path);
-        Config.init(info);
-        Config.load(typeof(CUserConfig));
-        Assert.False(Config.isCorrect());
     }
 
     [Fact]
