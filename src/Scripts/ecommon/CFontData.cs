@@ -9,7 +9,7 @@ public class CFontData
 	public CFontData( Stream stream )
 	{
 		BinaryReader reader = new BinaryReader( stream );
-		count = reader.ReadInt32();
+		int count = reader.ReadInt32();
 		height = reader.ReadInt32();
 		chars = new Dictionary<char,CCharData>();
 		for ( int i=0; i<count; i++ )
@@ -19,7 +19,7 @@ public class CFontData
 		}
 	}
 
-	public int getCount()	{ return count; }
+	public int getCount()	{ return chars.Count; }
 	public int getHeight()	{ return height; }
 
 	public int calcMaxWidth()
@@ -47,7 +47,6 @@ public class CFontData
 		return result;
 	}
 
-	private int count;
 	private int height;
 	private Dictionary<char,CCharData> chars;
 }

@@ -8,19 +8,23 @@ public abstract class CCrypt
 
     public byte[] encrypt( byte[] data )
     {
-        MemoryStream stream = new MemoryStream( data.Length );
-        stream.Write( data, 0, data.Length );
-        stream.Position = 0;
+        MemoryStream stream = toStream( data );
         encrypt( stream );
         return stream.ToArray();
     }
 
     public byte[] decrypt( byte[] data )
     {
+        MemoryStream stream = toStream( data );
+        decrypt( stream );
+        return stream.ToArray();
+    }
+
+    private static MemoryStream toStream( byte[] data )
+    {
         MemoryStream stream = new MemoryStream( data.Length );
         stream.Write( data, 0, data.Length );
         stream.Position = 0;
-        decrypt( stream );
-        return stream.ToArray();
+        return stream;
     }
 }
