@@ -65,7 +65,7 @@ public static class MeshBuilder
                             setNxNTexCoords(ref el, ref frame.sources, ref tex, n, i, j, k, E_TRANSFORM.ROT270);
                         // при ROT90 на уровне глоб. трансформации и трансф. MIRROR_ROT180
                         else if(frame.transes[i] == E_TRANSFORM.MIRROR_ROT180)
-                            setNxNTexCoords(ref el, ref frame.sources, ref tex, n, i, j, k, E_TRANSFORM.ROT270);
+                            setNxNTexCoords(ref el, ref frame.sources, ref tex, n, i, j, k, E_TRANSFORM.MIRROR_ROT270);
                         continue;
                     }
 
@@ -272,6 +272,18 @@ public static class MeshBuilder
             {
                 vrts[i * n * n + j * n + k].x =                  - centerPosite.x + posites[i].x + sources[i].width * j / (n - 1);
                 vrts[i * n * n + j * n + k].y =                 - sources[i].height + centerPosite.y - posites[i].y + sources[i].height * k / (n - 1); 
+
+                vrts[i * n * n + j * n + k].z = 0;
+                return;
+            }
+        }
+
+        if(globalTrans == E_TRANSFORM.MIRROR_ROT90)
+        {
+            if(isHoriz(trans))
+            {
+                vrts[i * n * n + j * n + k].x =                  - centerPosite.y + posites[i].y + sources[i].height * j / (n - 1);
+                vrts[i * n * n + j * n + k].y =                  - centerPosite.x + posites[i].x + sources[i].width * k / (n - 1); 
 
                 vrts[i * n * n + j * n + k].z = 0;
                 return;

@@ -117,7 +117,16 @@ public static class Platform
 
 
 
-        curPlatform = E_PLATFORM.ANDROID;
+        if(Application.platform == RuntimePlatform.IPhonePlayer)
+            curPlatform = E_PLATFORM.IOS;
+        else if(Application.platform == RuntimePlatform.WindowsPlayer ||
+            Application.platform == RuntimePlatform.OSXPlayer)
+            curPlatform = E_PLATFORM.PC;
+        else if(Application.platform == RuntimePlatform.WindowsWebPlayer || 
+            Application.platform == RuntimePlatform.OSXWebPlayer)
+            curPlatform = E_PLATFORM.BROWSER;
+        else
+            curPlatform = E_PLATFORM.ANDROID;
 
 
 

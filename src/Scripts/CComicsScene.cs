@@ -190,7 +190,6 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		this.text_x = 710f * (float)Render.getWidth() / 768f;
 		this.btnFlag.setTextDelta(this.text_x, this.text_y, 0f);
 		this.btnSlide = new CButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this, 0, 7, 7, 7, 7);
-		this.btnSlide = new CButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this, 0, 7, 7, 7, 7);
 		this.polos = new CSprite("@x@/gui.bin", "@x@/gui.png");
 		this.polos.setFrame(15);
 		this.btnFlag.enableTouch();
@@ -238,7 +237,7 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		this.btnMenu.getText().setText(this.text_menu);
 		this.btnResume.getText().setText(this.text_resume);
 		this.panelVote.getText().setText(this.text_vote);
-		this.btnFlag.getText().setText("0");
+		this.btnFlag.getText().setText("1");
 		this.btnMenu.setPositeZ(0.9f);
 		this.btnResume.setPositeZ(0.9f);
 		this.slide_begin = 0.224f;
@@ -518,7 +517,7 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 				this.backTop.setAlpha(0f);
 				float num = this.btnFlag.getPositeY();
 				float num2 = this.btnSlide.getPositeY();
-				if (num < (float)Render.getHeight())
+				if (num < (float)Render.getHeight() + 0.62f * this.btnFlag.getSizeY())
 				{
 					num += 0.62f * this.btnFlag.getSizeY();
 					num2 += 0.62f * this.btnFlag.getSizeY();

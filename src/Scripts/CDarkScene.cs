@@ -68,7 +68,7 @@ public class CDarkScene : CScene
 	public override void process()
 	{
 		base.process();
-		if (this.pushes.Count > 0 && !this.pushes.First.Value.pushVoid)
+		if (this.pushes.Count > 0 && !this.pushes.Last.Value.pushVoid)
 		{
 			if (this.pixel.getAlpha() < 0.5f)
 			{

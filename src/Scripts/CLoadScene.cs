@@ -54,9 +54,14 @@ public class CLoadScene : CScene
 			this.guiCamera.release();
 		}
 		base.release();
-		this.back.release();
-		this.back2.release();
-		this.back3.release();
+		if (this.isInited())
+		{
+			this.back.release();
+			this.back2.release();
+			this.back3.release();
+			this.backTop.release();
+			this.pixel.release();
+		}
 	}
 
 	public override void process()

@@ -19,7 +19,7 @@ public static class Render
             {
 
                 if (width == 752.0f) { width = 800.0f; }
-                if (height == 1280.0f) { height = 1232.0f; }
+                if (height == 1232.0f) { height = 1280.0f; }
 
                 if (width == 720.0f && height == 1280.0f)
                 {

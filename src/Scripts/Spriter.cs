@@ -524,7 +524,7 @@ public class Spriter : CObject
                 for (int j = 0; j < count; j++)
                 {
 
-                    int item = framesInfo[i][j] >> 22;
+                    int item = (framesInfo[i][j] >> 22) & 0x3FF;
                     sprite.frames[i].sources[j] = new CRect(partsX[item], partsY[item], partsW[item], partsH[item]);
                     sprite.frames[i].posites[j] = new Vector2((framesInfo[i][j] & 0x3FE00) >> 9, -partsH[item] - (framesInfo[i][j] & 0x0001FF));
                 }

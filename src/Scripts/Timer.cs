@@ -38,7 +38,7 @@ public static class Timer
 	public static void enableManual(float _delta)
 	{
 
-		manual = delta;
+		manual = _delta;
 		delta = _delta;
 	}
 

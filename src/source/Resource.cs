@@ -42,7 +42,7 @@ public class CResource : CObject
   public CResource(CFontData _font)
   {
     font = _font;
-    type = E_RESOURCE.IMAGE;
+    type = E_RESOURCE.FONT;
   }
 
   public CResource(byte[] _bytes)
@@ -155,7 +155,8 @@ public class CResource : CObject
 
   private E_RESOURCE getResourceType(string filePath)
   {
-    if (Path.GetFileName(filePath).IndexOf(".") >= 0) {
+    filePath = Path.GetFileName(filePath);
+    if (filePath.IndexOf(".") >= 0) {
       if (filePath.IndexOf(".bin") >= 0 || filePath.IndexOf(".bin" + CRYPT_EXTENSION) >= 0) {
         return E_RESOURCE.SPRITE;
       }

@@ -342,7 +342,7 @@ public class FrameworkTests
         CFont font = tinyFont();
         CDynamicText text = new CDynamicText(font);
         text.setText("AB");
-        Assert.Equal(new Vector3(3, 5, 0), text.getSize());
+        Assert.Equal(new Vector3(6, 5, 0), text.getSize());
         Texture2D texture = font.getTexture().getOrign2D();
         CChar b = font.getChar('B');
         Assert.Equal(1f, texture.GetPixel((int)b.getTexStartX(), texture.height - 1 - (int)b.getTexStartY()).a);

@@ -377,7 +377,7 @@ public class CMonoTouch : CRelator
                     {
                         if (isDialogExist)
                         {
-                            i.Value.onTouchBeginEmpty(lastTouchPosite);
+                            i.Value.onTouchBeginEmpty(getPosite2());
                         }
                     }
                 }
@@ -394,7 +394,7 @@ public class CMonoTouch : CRelator
                     {
                         if (isDialogExist)
                         {
-                            i.Value.onTouchEndEmpty(lastTouchPosite);
+                            i.Value.onTouchEndEmpty(getPosite2());
                         }
                     }
                 }

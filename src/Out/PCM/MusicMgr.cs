@@ -67,7 +67,7 @@ public class CMusicMgr : CRelator
     {
         if (enabled)
         {
-            if (fileName != musicFileName)
+            if (fileName != musicFileName || resource == null)
             {
                 clear();
                 fileName = musicFileName;

@@ -76,6 +76,12 @@ public class CResourcesMgr : CRelator
             removes.First.Value.resource.release();
             removes.RemoveFirst();
         }
+
+        if (loader != null)
+        {
+            loader.release();
+            loader = null;
+        }
     }
 
     public bool isCacheDone()
@@ -174,7 +180,7 @@ public class CResourcesMgr : CRelator
                 {
                     if (i != j)
                     {
-                        if (String.Compare(i.Value, j.Value, true) == 0)
+                        if (String.Compare(Pather.noOptionsInPath(i.Value), Pather.noOptionsInPath(j.Value), true) == 0)
                         {
                             warning("Dublicate resource: '" + j.Value + "'");
                             LinkedListNode<string> tmp = j;
@@ -318,7 +324,7 @@ public class CResourcesMgr : CRelator
 
                         if (done)
                         {
-                            if (timeMgr)
+                            if (stopwatch != null)
                             {
                                 stopwatch.Stop();
                                 float resourceLoadTime = (float)(stopwatch.ElapsedMilliseconds / 1000d);

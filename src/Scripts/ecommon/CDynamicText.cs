@@ -29,16 +29,14 @@ public class CDynamicText : CText
 				lc = lc.Next;
 				++i;
 			}
-			min = meshes[0].bounds.min;
+			min = meshes[0].bounds.min + (Vector3)posites[0];
+			Vector3 max = meshes[0].bounds.max + (Vector3)posites[0];
 			for ( int j=0; j<meshes.Length; j++ )
 			{
-				if ( size.x<meshes[j].bounds.size.x )
-					size.x = meshes[j].bounds.size.x;
-				if ( size.y<meshes[j].bounds.size.y )
-					size.y = meshes[j].bounds.size.y;
-				if ( size.z<meshes[j].bounds.size.z )
-					size.z = meshes[j].bounds.size.z;
+				min = Vector3.Min( min, meshes[j].bounds.min + (Vector3)posites[j] );
+				max = Vector3.Max( max, meshes[j].bounds.max + (Vector3)posites[j] );
 			}
+			size = max - min;
 		}
 		else
 		{

@@ -21,7 +21,7 @@ public class CFont : CObject
 			int j = i;
 			if ( i*j<fontData.getCount() )
 				++i;
-			else if ( i*j<fontData.getCount() )
+			if ( i*j<fontData.getCount() )
 				++j;
 			tex.width = Utils.calcMultiply2( regionWidth*i );
 			tex.height = Utils.calcMultiply2( regionHeight*j );

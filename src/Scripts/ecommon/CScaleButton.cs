@@ -27,7 +27,7 @@ public class CScaleButton : CButton
 
 		if ( state==E_STATE.TO_MAX )
 		{
-			setEqualScale( getScaleX()+MAX_SCALE*Timer.delta );
+			setEqualScale( getScaleX()+SCALE_SPEED*Timer.delta );
 			if ( getScaleX()>=MAX_SCALE )
 			{
 				setEqualScale( MAX_SCALE );
@@ -36,7 +36,7 @@ public class CScaleButton : CButton
 		}
 		else if ( state==E_STATE.TO_MIN )
 		{
-			setEqualScale( getScaleX()-MAX_SCALE*Timer.delta );
+			setEqualScale( getScaleX()-SCALE_SPEED*Timer.delta );
 			if ( getScaleX()<=1.0f )
 			{
 				setEqualScale( 1.0f );

@@ -47,7 +47,7 @@ public class CAndroidService : CObject, IService
 			error(e.ToString());
 		}
 		
-		return "en";
+		return "unknown";
 	}
 
 	//--------------------------------------------------------------
@@ -62,7 +62,7 @@ public class CAndroidService : CObject, IService
 			error(e.ToString());
 		}
 		
-		return "en";
+		return "com.torvazo.default";
 	}
 
 	//--------------------------------------------------------------

@@ -283,9 +283,10 @@ public class CGame : CRelator, IMain
 		if (canSave)
 		{
 			gan.save();			
+			FileStream stream = null;
 			try
             {
-		        FileStream stream = File.Open(Platform.getSavePath() + "/settings.dat", FileMode.Create);
+		        stream = File.Open(Platform.getSavePath() + "/settings.dat", FileMode.Create);
 		        BinaryWriter writer = new BinaryWriter(stream);
 		        writer.Write(FORMAT_VERSION);
 		        writer.Write(loc.getLanguage());
@@ -295,6 +296,10 @@ public class CGame : CRelator, IMain
 			}
 			catch
 			{
+				if (stream != null)
+				{
+					stream.Close();
+				}
 				Fwk.error("Can't save settings to file");
 			}
 		}
@@ -302,12 +307,13 @@ public class CGame : CRelator, IMain
 
 	private int load()
 	{
+		FileStream stream = null;
 		try
 		{
 			canSave = true;
 	        if (File.Exists(Platform.getSavePath() + "/settings.dat"))
 	        {
-		        FileStream stream = File.Open(Platform.getSavePath() + "/settings.dat", FileMode.Open, FileAccess.Read);
+		        stream = File.Open(Platform.getSavePath() + "/settings.dat", FileMode.Open, FileAccess.Read);
 		        BinaryReader reader = new BinaryReader(stream);
 		        int version = reader.ReadInt32();
 		        loc.setLanguage(reader.ReadString());
@@ -320,6 +326,10 @@ public class CGame : CRelator, IMain
 		}
 		catch
 		{
+			if (stream != null)
+			{
+				stream.Close();
+			}
 			Fwk.error("Can't load settings from file");	
 		}
 
@@ -425,6 +435,10 @@ public class CGame : CRelator, IMain
 		if (testPixel != null)
 		{
 			testPixel.release();
+		}
+		if (crashCamera != null)
+		{
+			crashCamera.release();
 		}
 
 		if (checkCrashEnabled)

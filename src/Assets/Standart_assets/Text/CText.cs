@@ -281,7 +281,7 @@ public abstract class CText : CDrawableText
             ++i;
         }
 
-        if (str[str.Length - 1] == marker)
+        if (str.Length == 0 || str[str.Length - 1] == marker)
         {
             _lines.AddLast(string.Empty);
         }
@@ -390,7 +390,7 @@ public abstract class CText : CDrawableText
                 }
                 _strReverse += _linesEnumerator.Value;
             }
-            else
+            else if (_linesEnumerator != _strs.First)
             {
                 _strReverse += "\n";
             }
@@ -411,7 +411,7 @@ public abstract class CText : CDrawableText
         while (_enumerator != null)
         {
             _wordLength = getStringWidth(_enumerator.Value);
-            if (_lineLength + _wordLength >= maxWidth)
+            if (_lineLength + _wordLength >= maxWidth && str.Length > 0)
             {
                 _lineLength = _wordLength;
                 str += "\n";

@@ -139,7 +139,7 @@ public class CRC6Crypt : CCrypt
     private byte[] expansionData(byte[] data, byte[] iv)
     {
         int length = data.Length / 16;
-        if (data.Length % 16 != 0) length++;
+        if (data.Length % 16 != 0 || length == 0) length++;
         byte[] result = new byte[length * 16];
         Array.Copy(data, result, data.Length);
         for (int i = data.Length; i < result.Length; i++)
@@ -205,11 +205,12 @@ public class CRC6Crypt : CCrypt
         tmp.Write(stream.GetBuffer(), (int)stream.Position, (int)(stream.Length - stream.Position));
         tmp.Position = 0;
         stream.SetLength(stream.Position);
+        long start = stream.Position;
 
         BinaryReader reader = new BinaryReader(tmp);
         BinaryWriter writer = new BinaryWriter(stream);
 
-        while (tmp.Position < tmp.Length)
+        while (stream.Position - start <= tmp.Length)
         {
             if (tmp.Position + 16 <= tmp.Length)//16 байт.
             {

@@ -156,9 +156,10 @@ public class CGan
 
 	public void save()
 	{
+		FileStream stream = null;
         try
         {
-	        FileStream stream = File.Open(Platform.getSavePath() + "/statistics.dat", FileMode.Create);
+	        stream = File.Open(Platform.getSavePath() + "/statistics.dat", FileMode.Create);
 	        BinaryWriter writer = new BinaryWriter(stream);
 	        writer.Write(FORMAT_VERSION);
 	        writer.Write(gameVersion);
@@ -198,6 +199,10 @@ public class CGan
 		}
 		catch (System.Exception e)
 		{
+			if (stream != null)
+			{
+				stream.Close();
+			}
 			Fwk.error("Can't save statistics to file\n" + e.ToString());
 		}	
 	}
@@ -213,11 +218,12 @@ public class CGan
 
 	private void load()
 	{
+		FileStream stream = null;
 		try
 		{
 	        if (File.Exists(Platform.getSavePath() + "/statistics.dat"))
 	        {
-		        FileStream stream = File.Open(Platform.getSavePath() + "/statistics.dat", FileMode.Open, FileAccess.Read);
+		        stream = File.Open(Platform.getSavePath() + "/statistics.dat", FileMode.Open, FileAccess.Read);
 		        BinaryReader reader = new BinaryReader(stream);
 		        reader.ReadInt32();
 		        gameVersion = reader.ReadString();
@@ -237,6 +243,10 @@ public class CGan
 		}
 		catch (System.Exception e)
 		{
+			if (stream != null)
+			{
+				stream.Close();
+			}
 			Fwk.error("Can't load statistics to file\n" + e.ToString());
 		}	
 	}

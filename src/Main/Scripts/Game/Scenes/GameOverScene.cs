@@ -138,6 +138,9 @@ public class CMainMenu : CObject, IActionsReceiver
         btnFacebook.release();
         btnTwitter.release();
         btnSound.release();
+        if (msg != null) {
+            msg.release();
+        }
     }
 
     // private

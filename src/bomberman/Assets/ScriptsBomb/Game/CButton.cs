@@ -111,7 +111,8 @@ public class CButton : CSprite, IButton, ITouched
 	public void setUpFrame(int frame)
 	{
 		upFrame = frame;
-		setUp();
+		if(actived)
+			setUp();
 	}
 	
 	public void setDownFrame(int frame)

@@ -79,6 +79,8 @@ public class CGuiDialog : CRelator
 	public void setText(string text)
 	{
 		texts[0] = text;
+		if(inited)
+			ids.Remove(windowId);
 		inited = false;
 	}
 	
@@ -152,7 +154,13 @@ public class CGuiDialog : CRelator
 			else
 				windowId = 0;
 			
-			ids.AddLast(windowId);
+			LinkedListNode<int> place = ids.First;
+			while(place != null && place.Value < windowId)
+				place = place.Next;
+			if(place != null)
+				ids.AddBefore(place, windowId);
+			else
+				ids.AddLast(windowId);
 			
 			window.x = Render.getHalfWidth() - window.width / 2;
 			window.y = Render.getHalfHeight() - window.height / 2;

@@ -185,7 +185,7 @@ public class CGuiSelectFile : CRelator
 						
 						if(location.LastIndexOf(Platform.getSlash()) > index)
 							index = location.LastIndexOf(Platform.getSlash());
-						location = location.Substring(0, index);
+						location = Path.GetDirectoryName(location) ?? location;
 
 						findFiles();
 						selectDouble = false;

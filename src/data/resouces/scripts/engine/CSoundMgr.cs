@@ -356,7 +356,7 @@ public class CSoundsMgr : CRelator
 							Vector2 vec = equalsSource.sound.getLocPosite() - MainCamera.getPosite2();
 							Vector2 vec2 = sound.getLocPosite() - MainCamera.getPosite2();
 
-							if (vec.magnitude > vec2.magnitude)
+							if (equalsSource.sound.isLocate() && vec.magnitude > vec2.magnitude)
 							{
 								equalsSource.getAudioSource().Stop();
 								equalsSource.getAudioSource().clip = null;
@@ -379,7 +379,7 @@ public class CSoundsMgr : CRelator
 						}
 						else
 						{
-							if (!equalsSource.sound.isLocate())
+							if (equalsSource.sound.isLocate())
 							{
 								equalsSource.getAudioSource().Stop();
 								equalsSource.getAudioSource().clip = null;

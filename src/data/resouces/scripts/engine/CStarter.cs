@@ -20,7 +20,10 @@ public class CStarter : CRelator
 	{
 		base.release();
 
-		main.release();
+		if (main != null)
+		{
+			main.release();
+		}
 	}
 	public override void onUpdate()
 	{

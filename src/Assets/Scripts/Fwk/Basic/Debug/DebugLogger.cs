@@ -46,6 +46,7 @@ public class CDebugLogger : CObject, ILogger
 				file.Dispose();
 				file.Close();
 			}
+			File.Delete(logFileName);
 		}
 	}
 

@@ -142,7 +142,7 @@ public class CDebugConsole : CRelator, IConsole
 
 		if (records.Count >= 1000)
 		{
-			records.Remove(records.First.Next.Next.Next.Next);
+			records.RemoveLast();
 		}
 	}
 

@@ -236,7 +236,7 @@ public static class Ini
                 break;
             }
 
-            pair = curSymbols.Split( '=' );
+            pair = curSymbols.Split( new char[] { '=' }, 2 );
 
             if ( pair.Length > 1 )
             {
