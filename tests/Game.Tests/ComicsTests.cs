@@ -69,6 +69,10 @@ public class ComicsTests
         Assert.Equal("MENU", state(scene));
         CTestGame.run("key Escape", "frames 5");
         Assert.Equal("MOVE", state(scene));
+        float up = Peek.get<CTextButton>(scene, "btnFlag").getPositeY();
+        CTestGame.run(CORNER, "frames 20", "click 384 825", "frames 5");
+        Assert.Equal("MOVE", state(scene));
+        Assert.Equal(up, Peek.get<CTextButton>(scene, "btnFlag").getPositeY());
         CTestGame.run(CORNER, "frames 20", "click 384 420", "frames 5");
         Assert.Equal("MOVE", state(scene));
         Assert.Equal(6, page(scene));

@@ -72,6 +72,12 @@ public class ConsoleTests
         Fwk.error("broken");
         Assert.True(Fwk.getCsl().isShowed());
         Assert.Contains("#FF0000FF \"broken\"", CTestGame.run("frames 2", "screen"));
+        for (int i = 0; i < 1100; i++)
+        {
+            Fwk.message("m" + i);
+        }
+        LinkedList<CRecord> records = Peek.get<LinkedList<CRecord>>(Fwk.getCsl(), "records");
+        Assert.Equal(" > m1095", records.First.Next.Next.Next.Next.Value.str);
 
         CTestGame.start(keepSave: true);
         CTestGame.run("frames 60");

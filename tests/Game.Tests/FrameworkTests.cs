@@ -39,6 +39,7 @@ public class FrameworkTests
         Assert.Equal("Comics", flat["title"]);
         Assert.Equal("9", flat["pages"]);
         Assert.Equal(2, flat.Count);
+        Assert.Equal("a=b", Ini.parse(Encoding.ASCII.GetBytes("url = a=b\n"))["url"]);
         Assert.True(Ini.parse(Encoding.ASCII.GetBytes("Key=v"), false).ContainsKey("Key"));
         byte[] unicode = new byte[] { 0xFF, 0xFE }.Concat(Encoding.Unicode.GetBytes("name=\u0436\n")).ToArray();
         Assert.Equal("\u0436", Ini.parse(unicode)["name"]);
@@ -56,9 +57,10 @@ public class FrameworkTests
     [Fact]
     public void everyCryptRoundTripsAfterItsHeader()
     {
-        byte[] data = Encoding.ASCII.GetBytes("comic pages, nine of them, and a vote!");
+        foreach (string text in new string[] { "comic pages, nine of them, and a vote!", "sixteen bytes: P" })
         foreach (E_CRYPT crypt in Enum.GetValues(typeof(E_CRYPT)))
         {
+            byte[] data = Encoding.ASCII.GetBytes(text);
             MemoryStream stream = new MemoryStream();
             stream.Write(new byte[] { 7, 7, 7, 7 }, 0, 4);
             stream.Write(data, 0, data.Length);
@@ -181,6 +183,17 @@ public class FrameworkTests
         CProbe probe = new CProbe();
         CTestGame.run("frames 1");
         Assert.Equal(new string[] { "update", "post", "gui" }, probe.calls);
+        Timer.enableManual(0.5f);
+        Timer.update();
+        Assert.Equal(0.5f, Timer.delta);
+        Timer.disableManual();
+        Screen.width = 720;
+        Screen.height = 1280;
+        Render.init();
+        Assert.Equal(1280, Render.getHeight());
+        Screen.width = 768;
+        Screen.height = 1024;
+        Render.init();
         List<Drawn> draws = Engine.draws(Camera.main).Where(d => d.kind != "mesh").ToList();
         Assert.Equal("lines triangles lines lines", string.Join(" ", draws.Select(d => d.kind)));
         CBaseGraphics graphics = new CBaseGraphics();
@@ -269,6 +282,8 @@ public class FrameworkTests
         sprite.setTransform(E_TRANSFORM.MIRROR);
         Assert.Equal(new Vector3(40, 20, 0), sprite.getSize());
         Assert.Equal(-min.x - 40, sprite.getMinX(), 3);
+        sprite.setTransform(E_TRANSFORM.MIRROR_ROT90);
+        Assert.Equal(new Vector3(20, 40, 0), sprite.getSize());
     }
 
     class CReceiver : IActionsReceiver
@@ -312,13 +327,14 @@ public class FrameworkTests
         Assert.Equal(3, receiver.actions.Last());
     }
 
-    static CFont tinyFont()
+    static CFont tinyFont(string more = "")
     {
         MemoryStream stream = new MemoryStream();
         BinaryWriter writer = new BinaryWriter(stream);
-        writer.Write(3);
+        writer.Write(3 + more.Length);
         writer.Write(8);
-        foreach (int[] c in new int[][] { new int[] { 'A', 3, 2 }, new int[] { 'B', 2, 5 }, new int[] { ' ', 0, 0 } })
+        foreach (int[] c in new int[][] { new int[] { 'A', 3, 2 }, new int[] { 'B', 2, 5 }, new int[] { ' ', 0, 0 } }
+            .Concat(more.Select(m => new int[] { m, 3, 5 })))
         {
             writer.Write((ushort)c[0]);
             foreach (int v in new int[] { c[1], c[2], 0, 0, c[1] + 1 })
@@ -343,6 +359,10 @@ public class FrameworkTests
         CDynamicText text = new CDynamicText(font);
         text.setText("AB");
         Assert.Equal(new Vector3(6, 5, 0), text.getSize());
+        text.setTextEx("  ", E_HALIGN.LEFT, E_VALIGN.TOP, 100);
+        CFont seven = tinyFont("CDEF");
+        seven.useChars("ABCDEF ");
+        Assert.NotNull(seven.getChar(' '));
         Texture2D texture = font.getTexture().getOrign2D();
         CChar b = font.getChar('B');
         Assert.Equal(1f, texture.GetPixel((int)b.getTexStartX(), texture.height - 1 - (int)b.getTexStartY()).a);
@@ -413,5 +433,10 @@ public class FrameworkTests
         CTestGame.run("click 384 30");
         Assert.Equal(0, cancel.getResult());
         Assert.DoesNotContain("Select file", CTestGame.guiText());
+
+        new CGuiSelectFile("/", "sav", false);
+        CTestGame.run("frames 1");
+        doubleClick("../");
+        Assert.Contains("label \"/\"", CTestGame.guiText());
     }
 }

@@ -64,6 +64,10 @@ public class MenuTests
         Assert.Null(CTestGame.live<CMenuScene>());
         Assert.NotNull(CTestGame.live<CComicsScene>());
         Assert.Equal(1, Peek.count(output, "Play: menu_1.mp3"));
+        Fwk.getMusMgr().stop();
+        Fwk.getMusMgr().loop("res/menu_1.mp3");
+        Fwk.getMusMgr().loop("res/menu_1.mp3");
+        Assert.Contains("Play: menu_1.mp3", CTestGame.run("frames 5"));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,28 @@ public class PluginsTests
         CTestGame.run("click " + (found.rect.x + found.rect.width / 2) + " " + (1024 - found.rect.y - found.rect.height / 2), "frames 2");
         Assert.DoesNotContain("window", CTestGame.guiText());
         return result();
+    }
+
+    [Fact]
+    public void dialogsTakeFreeWindowIdsAndGiveThemBack()
+    {
+        CTestGame.start();
+        CTestGame.run("frames 60", CTestGame.CONNECTION_SUCCESS, "frames 30");
+        CGuiDialog[] dialogs = { new CGuiDialog("a"), new CGuiDialog("b"), new CGuiDialog("c"), null, null };
+        CTestGame.run("frames 1");
+        dialogs[1].release();
+        dialogs[1] = new CGuiDialog("d");
+        dialogs[3] = new CGuiDialog("e");
+        dialogs[4] = new CGuiDialog("f");
+        CTestGame.run("frames 1");
+        Assert.Equal(5, dialogs.Select(d => Peek.get<int>(d, "windowId")).Distinct().Count());
+        dialogs[0].setText("g");
+        CTestGame.run("frames 1");
+        foreach (CGuiDialog dialog in dialogs)
+        {
+            dialog.release();
+        }
+        Assert.False(CGuiDialog.isExists());
     }
 
     [Fact]

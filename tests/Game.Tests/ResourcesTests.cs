@@ -44,19 +44,27 @@ public class ResourcesTests
         writeCrypted("768x1024/aes.dat.crypt", E_CRYPT.AES_128, data);
 
         LinkedList<string> files = new LinkedList<string>(new string[] {
-            "@x@/gui.png", "@x@/GUI.png", "@x@/opt.png -Readable,Bilinear", "@x/plain.txt", "@x@/xor.png.crypt",
+            "@x@/gui.png", "@x@/GUI.png", "@x@/opt.png -Readable,Bilinear", "@x@/opt.png -readable", "@x/plain.txt", "@x@/xor.png.crypt",
             "res/snd.wav", "@x@/rc6.dat.crypt", "@x@/aes.dat.crypt", "@x@/missing.png" });
         mgr.cacheFiles(files);
         mgr.cacheFiles(files);
         Assert.Contains("State not done", File.ReadAllText(Path.Combine(CTestGame.savePath, "log")));
         List<float> progress = new List<float>();
+        bool timed = false;
         for (int i = 0; i < 100 && !mgr.isCacheDone(); i++)
         {
+            if (!timed && Peek.get<CLoader>(mgr, "loader") != null)
+            {
+                timed = true;
+                Fwk.getCsl().execute("restime");
+            }
             progress.Add(mgr.getCacheProgress());
             CTestGame.run("frames 1");
         }
         string log = File.ReadAllText(Path.Combine(CTestGame.savePath, "log"));
         Assert.Contains("Dublicate resource: '@x@/GUI.png'", log);
+        Assert.Contains("Dublicate resource: '@x@/opt.png -readable'", log);
+        Assert.Contains(Peek.get<LinkedList<CRecord>>(Fwk.getCsl(), "records"), r => r.str.Contains("load time"));
         Assert.Contains("www error '@x@/missing.png'", log);
         Assert.True(mgr.isCacheDone());
         Assert.Equal(progress.OrderBy(p => p), progress);

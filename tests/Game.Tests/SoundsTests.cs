@@ -60,5 +60,7 @@ public class SoundsTests
         mgr.setEnabled(true);
         Assert.DoesNotContain(PLAY, CTestGame.run("frames 40"));
         Assert.Contains(PLAY, capture(() => mgr.loopSound(NAME)));
+        mgr.loopSound(NAME);
+        Assert.DoesNotContain(PLAY, CTestGame.run("frames 70"));
     }
 }

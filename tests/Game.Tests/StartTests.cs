@@ -9,6 +9,7 @@ public class StartTests
         string output = CTestGame.toMenu();
         Assert.Contains("Play: menu_1.mp3", output);
         Assert.NotNull(CTestGame.live<CMenuScene>());
+        new CLoadScene(CTestGame.live<CScenesMgr>(), null).release();
         Assert.True(File.Exists(Path.Combine(CTestGame.savePath, "statistics.dat")));
         output = CTestGame.run("quit");
         Assert.True(File.Exists(Path.Combine(CTestGame.savePath, "settings.dat")));
