@@ -284,6 +284,26 @@ public class FrameworkTests
         Assert.Equal(-min.x - 40, sprite.getMinX(), 3);
         sprite.setTransform(E_TRANSFORM.MIRROR_ROT90);
         Assert.Equal(new Vector3(20, 40, 0), sprite.getSize());
+
+        Func<E_TRANSFORM, Vector2[]> rotatedPart = part =>
+        {
+            CFrame frame = new CFrame();
+            frame.sources = new CRect[] { new CRect(0, 0, 10, 20) };
+            frame.posites = new Vector2[] { Vector2.zero };
+            frame.transes = new E_TRANSFORM[] { part };
+            Mesh mesh = new Mesh();
+            MeshBuilder.buildNxN(mesh, Fwk.getResMgr().getResource("@x@/gui.png").getTexture(), frame, 2, E_TRANSFORM.ROT90);
+            return mesh.uv;
+        };
+        Assert.NotEqual(rotatedPart(E_TRANSFORM.MIRROR), rotatedPart(E_TRANSFORM.MIRROR_ROT180));
+    }
+
+    class CEmptyProbe : IEmptyTouched
+    {
+        public List<Vector2> posites = new List<Vector2>();
+        public void onTouchBeginEmpty(Vector2 posite) { posites.Add(posite); }
+        public void onTouchEndEmpty(Vector2 posite) { posites.Add(posite); }
+        public bool isEmptyTouchEnabled() { return true; }
     }
 
     class CReceiver : IActionsReceiver
@@ -315,6 +335,11 @@ public class FrameworkTests
         Assert.Equal(1, button.getCurFrame());
         Assert.DoesNotContain("Play:", clickAt(button));
         Assert.Equal(new int[] { 1, 2 }, receiver.actions);
+        CEmptyProbe empty = new CEmptyProbe();
+        Fwk.getTouch().reg(empty);
+        CTestGame.run("click 10 600");
+        Fwk.getTouch().unreg(empty);
+        Assert.Equal(new Vector2[] { new Vector2(10, 600), new Vector2(10, 600) }, empty.posites);
 
         CFont font = new CFont(Fwk.getResMgr().getResource("@x@/en2.fnt").getFont());
         CTapTextButton textButton = new CTapTextButton("@x@/gui.bin", "@x@/gui.png", "", font, receiver, 3, 4, 0, 1);
