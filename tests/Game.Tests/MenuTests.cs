@@ -134,9 +134,10 @@ public class MenuTests
         CTestGame.run("key Escape", "frames 3", "click 474 475", "frames 3");
         Assert.Null(CTestGame.live<CMessage>());
         Assert.False(Engine.quit);
-        CTestGame.run("key Escape", "frames 3");
+        CTestGame.run(SOUND, "frames 5", "key Escape", "frames 3");
         string output = CTestGame.run("click 294 475", "frames 3");
         Assert.Contains("Quit", output);
+        Assert.Equal(new bool[] { false, false }, savedSound());
         Assert.True(Engine.quit);
         Assert.Null(CTestGame.live<CGame>());
     }

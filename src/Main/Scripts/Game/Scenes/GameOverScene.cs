@@ -187,6 +187,7 @@ public class CMainMenu : CObject, IActionsReceiver
         if (exit_menu == true && msg != null) {
             if (msg.getIndex() == 0) {
                 exit_menu = false;
+                scene.getMgr().getGame().save();
                 Fwk.quit();
             }
 
