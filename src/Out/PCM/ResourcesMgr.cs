@@ -77,11 +77,7 @@ public class CResourcesMgr : CRelator
             removes.RemoveFirst();
         }
 
-        if (loader != null)
-        {
-            loader.release();
-            loader = null;
-        }
+        stop();
     }
 
     public bool isCacheDone()

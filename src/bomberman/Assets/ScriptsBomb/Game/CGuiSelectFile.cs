@@ -181,10 +181,6 @@ public class CGuiSelectFile : CRelator
 				{
 					if(records[selected].type == E_RECORD.PARENT)
 					{
-						int index = location.LastIndexOf(Platform.getSlash());
-						
-						if(location.LastIndexOf(Platform.getSlash()) > index)
-							index = location.LastIndexOf(Platform.getSlash());
 						location = Path.GetDirectoryName(location) ?? location;
 
 						findFiles();
