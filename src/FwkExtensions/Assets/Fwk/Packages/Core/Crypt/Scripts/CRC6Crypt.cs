@@ -60,8 +60,8 @@ public class CRC6Crypt : CCrypt
         Array.Copy(_iv, iv, iv.Length);
     }
 
-    public uint rightShift(uint z_value, int z_shift) { return (z_value >> z_shift) | (z_value << (W - z_shift)); } //!Циркулярный сдвиг вправо.
-    public uint leftShift(uint z_value, int z_shift) { return (z_value << z_shift) | (z_value >> (W - z_shift)); } //!Циркулярный сдвиг влево.
+    public uint rightShift(uint value, int shift) { return (value >> shift) | (value << (W - shift)); } //!Циркулярный сдвиг вправо.
+    public uint leftShift(uint value, int shift) { return (value << shift) | (value >> (W - shift)); } //!Циркулярный сдвиг влево.
     //!Функция обрезки битов для сдвиговых регистров.
     private int offsetAmount(int v)
     {
@@ -77,13 +77,13 @@ public class CRC6Crypt : CCrypt
     public uint[] byteToUInt32(byte[] arr)
     {
         if (arr.Length * 8 % W != 0) throw new Exception("Error length");
-        uint[] good = new uint[arr.Length * 8 / W];
-        for (int i = 0; i < good.Length; i++)
-            good[i] = (uint)((uint)arr[i * 4] |//младший байт
+        uint[] result = new uint[arr.Length * 8 / W];
+        for (int i = 0; i < result.Length; i++)
+            result[i] = (uint)arr[i * 4] |//младший байт
                         ((uint)arr[i * 4 + 1] << 8) |
                         ((uint)arr[i * 4 + 2] << 16) |
-                        ((uint)arr[i * 4 + 3] << 24));//старший байт
-        return good;
+                        ((uint)arr[i * 4 + 3] << 24);//старший байт
+        return result;
     }
     /// <summary>
     /// Превращает массив 32-битных данных в массив 8-битных данных.
@@ -92,15 +92,15 @@ public class CRC6Crypt : CCrypt
     /// <returns>Массив 8-битных данных, эл-ты в little_endian.</returns>
     public byte[] uint32ToByte(uint[] arr32)
     {
-        byte[] good = new byte[arr32.Length * W / 8];
+        byte[] result = new byte[arr32.Length * W / 8];
         for (int i = 0; i < arr32.Length; i++)
         {
-            good[i * 4] = (byte)(arr32[i] & 0xFF);//младший байт
-            good[i * 4 + 1] = (byte)((arr32[i] >> 8) & 0xFF);
-            good[i * 4 + 2] = (byte)((arr32[i] >> 16) & 0xFF);
-            good[i * 4 + 3] = (byte)((arr32[i] >> 24) & 0xFF);//старший байт
+            result[i * 4] = (byte)(arr32[i] & 0xFF);//младший байт
+            result[i * 4 + 1] = (byte)((arr32[i] >> 8) & 0xFF);
+            result[i * 4 + 2] = (byte)((arr32[i] >> 16) & 0xFF);
+            result[i * 4 + 3] = (byte)((arr32[i] >> 24) & 0xFF);//старший байт
         } 
-        return good;
+        return result;
     }
 
     /// <summary>
@@ -110,10 +110,10 @@ public class CRC6Crypt : CCrypt
     /// <returns>Развернутый ключ</returns>
     private uint[] expansionKey(uint[] l)
     {
-        uint[] good = new uint[2 * rounds + 4];
-        good[0] = p;
+        uint[] result = new uint[2 * rounds + 4];
+        result[0] = p;
         for (int i = 1; i < 2 * rounds + 4; i++)
-            good[i] = good[i - 1] + q;
+            result[i] = result[i - 1] + q;
 
         a = 0;
         b = 0;
@@ -121,13 +121,13 @@ public class CRC6Crypt : CCrypt
         int j = 0;
         for (int T = 3 * Math.Max(l.Length, 2 * rounds + 4), n = 1; n <= T; n++)
         {
-            a = good[i1] = leftShift(good[i1] + a + b, offsetAmount(3));
+            a = result[i1] = leftShift(result[i1] + a + b, offsetAmount(3));
             b = l[j] = leftShift(l[j] + a + b, offsetAmount((int)(a + b)));
             i1 = (i1 + 1) % (2 * rounds + 4);
             j = (j + 1) % (l.Length);
         }
 
-        return good;
+        return result;
     }
     /// <summary>
     /// Расширение данных до 128 битных блоков.
@@ -152,12 +152,12 @@ public class CRC6Crypt : CCrypt
 
         {
             uint i, j;
-            for (int z_i = 1; z_i <= rounds; z_i++)
+            for (int round = 1; round <= rounds; round++)
             {
                 i = leftShift(b * (2 * b + 1), lgW);
                 j = leftShift(d * (2 * d + 1), lgW);                
-                a = leftShift(a ^ i, offsetAmount((int)j)) + s[2 * z_i];
-                c = leftShift(c ^ j, offsetAmount((int)i)) + s[2 * z_i + 1];
+                a = leftShift(a ^ i, offsetAmount((int)j)) + s[2 * round];
+                c = leftShift(c ^ j, offsetAmount((int)i)) + s[2 * round + 1];
 
                 i = a;
                 a = b;
@@ -179,7 +179,7 @@ public class CRC6Crypt : CCrypt
 
         {
             uint i, j;
-            for (int z_i = rounds; z_i >= 1; z_i--)
+            for (int round = rounds; round >= 1; round--)
             {
                 i = d;
                 d = c;
@@ -189,8 +189,8 @@ public class CRC6Crypt : CCrypt
                 
                 j = leftShift(d * (2 * d + 1), offsetAmount(lgW));
                 i = leftShift(b * (2 * b + 1), offsetAmount(lgW));
-                a = rightShift(a - s[2 * z_i], offsetAmount((int)j)) ^ i;
-                c = rightShift(c - s[2 * z_i + 1], offsetAmount((int)i)) ^ j;
+                a = rightShift(a - s[2 * round], offsetAmount((int)j)) ^ i;
+                c = rightShift(c - s[2 * round + 1], offsetAmount((int)i)) ^ j;
             }
         }
 
@@ -219,13 +219,13 @@ public class CRC6Crypt : CCrypt
             }
             else //Последний расширяемый блок.
             {
-                byte[] lasteem = new byte[tmp.Length - tmp.Position];
-                reader.Read(lasteem, 0, lasteem.Length);
-                uint[] unlasteem = byteToUInt32(expansionData(lasteem, iv));
-                a = unlasteem[0];
-                b = unlasteem[1];
-                c = unlasteem[2];
-                d = unlasteem[3];
+                byte[] lastBytes = new byte[tmp.Length - tmp.Position];
+                reader.Read(lastBytes, 0, lastBytes.Length);
+                uint[] lastWords = byteToUInt32(expansionData(lastBytes, iv));
+                a = lastWords[0];
+                b = lastWords[1];
+                c = lastWords[2];
+                d = lastWords[3];
             }
             encryptBlock(key32);
             writer.Write(a);
@@ -264,11 +264,11 @@ public class CRC6Crypt : CCrypt
             {
                 //Последний блок: отбрасываем байты дополнения.
                 byte[] lastBlock = uint32ToByte(new uint[] { a, b, c, d });
-                for (int z_i = lastBlock.Length - 1; z_i >= 0; z_i--)
+                for (int i = lastBlock.Length - 1; i >= 0; i--)
                 {
-                    if (lastBlock[z_i] != iv[iv.Length - z_i - 1])
+                    if (lastBlock[i] != iv[iv.Length - i - 1])
                     {
-                        writer.Write(lastBlock, 0, z_i + 1);
+                        writer.Write(lastBlock, 0, i + 1);
                         break;
                     }
                 }

@@ -20,10 +20,10 @@ public class CXorCrypt : CCrypt
         MemoryStream buffer = new MemoryStream();
         int start = (int)(stream.Position);
         buffer.Write(stream.GetBuffer(), 0, start);
-        for (int z_i = 0; z_i < stream.Length - start; z_i++)
+        for (int i = 0; i < stream.Length - start; i++)
         {
             byte a = (byte)(stream.ReadByte());
-            buffer.WriteByte((byte)(a^key[z_i%key.Length]));
+            buffer.WriteByte((byte)(a^key[i%key.Length]));
         }
         stream.SetLength(0);
         stream.Write(buffer.GetBuffer(), 0, (int)buffer.Length);
@@ -33,10 +33,10 @@ public class CXorCrypt : CCrypt
         MemoryStream buffer = new MemoryStream();
         int start = (int)(stream.Position);
         buffer.Write(stream.GetBuffer(), 0, start);
-        for (int z_i = 0; z_i < stream.Length - start; z_i++)
+        for (int i = 0; i < stream.Length - start; i++)
         {
             byte a = (byte)(stream.ReadByte());
-            buffer.WriteByte((byte)(a ^ key[z_i % key.Length]));
+            buffer.WriteByte((byte)(a ^ key[i % key.Length]));
         }
         stream.SetLength(0);
         stream.Write(buffer.GetBuffer(), 0, (int)buffer.Length);
