@@ -34,7 +34,7 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 
 	private int ii;
 
-	private int ll;
+	private int pageCount;
 
 	private bool slide_move;
 
@@ -58,15 +58,13 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 
 	private float text_x;
 
-	private CScenesMgr mgr1;
-
 	private bool streamMusic;
 
 	private CComicsScene.E_STATE state;
 
 	private LinkedList<CImage> images;
 
-	private ArrayList images1;
+	private ArrayList pages;
 
 	private LinkedList<string> names;
 
@@ -110,12 +108,10 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		{
 			this.theEnd = (bool)param;
 		}
-		this.images1 = new ArrayList();
-		this.images1.Clear();
-		this.mgr1 = mgr;
+		this.pages = new ArrayList();
 	}
 
-	private void f_resume()
+	private void resume()
 	{
 		this.state = CComicsScene.E_STATE.MOVE;
 		this.slide_move = false;
@@ -124,23 +120,17 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		this.btnVote.enableTouch();
 		this.backTop.setAlpha(0f);
 		this.btnFlag.setAlpha(0.5f);
-		float num = this.btnFlag.getPositeY();
-		float num2 = this.btnSlide.getPositeY();
-		if (num < (float)Render.getHeight() + this.btnFlag.getSizeY() * 0.62f)
+		float flagY = this.btnFlag.getPositeY();
+		float slideY = this.btnSlide.getPositeY();
+		if (flagY < Render.getHeight() + this.btnFlag.getSizeY() * 0.62f)
 		{
-			num += this.btnFlag.getSizeY() * 0.62f;
-			num2 += this.btnFlag.getSizeY() * 0.62f;
-			this.btnFlag.setPositeY(num);
-			this.btnSlide.setPositeY(num2);
-			this.polos.setPositeY(num2);
+			flagY += this.btnFlag.getSizeY() * 0.62f;
+			slideY += this.btnFlag.getSizeY() * 0.62f;
+			this.btnFlag.setPositeY(flagY);
+			this.btnSlide.setPositeY(slideY);
+			this.polos.setPositeY(slideY);
 		}
-		MonoBehaviour.print(string.Concat(new object[]
-		{
-			"resume=",
-			Fwk.getTouch().getPositeY(),
-			" ",
-			Fwk.getTouch().isUp()
-		}));
+		MonoBehaviour.print("resume=" + Fwk.getTouch().getPositeY() + " " + Fwk.getTouch().isUp());
 		this.menu_up = true;
 	}
 
@@ -167,27 +157,27 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		base.init();
 		Fwk.getMusMgr().loop("res/menu_1.mp3");
 		this.state = CComicsScene.E_STATE.MOVE;
-		this.images1.Add(new CImage("@x@/l1.jpg"));
-		this.images1.Add(new CImage("@x@/l2.jpg"));
-		this.images1.Add(new CImage("@x@/l3.jpg"));
-		this.images1.Add(new CImage("@x@/l4.jpg"));
-		this.images1.Add(new CImage("@x@/l5.jpg"));
-		this.images1.Add(new CImage("@x@/l6.jpg"));
-		this.images1.Add(new CImage("@x@/l7.jpg"));
-		this.images1.Add(new CImage("@x@/l8.jpg"));
-		this.images1.Add(new CImage("@x@/l9.jpg"));
-		this.ll = this.images1.Count;
-		for (int i = 0; i < this.ll; i++)
+		this.pages.Add(new CImage("@x@/l1.jpg"));
+		this.pages.Add(new CImage("@x@/l2.jpg"));
+		this.pages.Add(new CImage("@x@/l3.jpg"));
+		this.pages.Add(new CImage("@x@/l4.jpg"));
+		this.pages.Add(new CImage("@x@/l5.jpg"));
+		this.pages.Add(new CImage("@x@/l6.jpg"));
+		this.pages.Add(new CImage("@x@/l7.jpg"));
+		this.pages.Add(new CImage("@x@/l8.jpg"));
+		this.pages.Add(new CImage("@x@/l9.jpg"));
+		this.pageCount = this.pages.Count;
+		for (int i = 0; i < this.pageCount; i++)
 		{
-			((CImage)this.images1[i]).setPositeX((float)(Render.getWidth() * i));
-			((CImage)this.images1[i]).setPositeZ(2f);
+			((CImage)this.pages[i]).setPositeX(Render.getWidth() * i);
+			((CImage)this.pages[i]).setPositeZ(2f);
 		}
 		this.dx_abs = 0;
-		this.btnFlag = new CTextButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this.mgr1.getFonts().getFont(), this, 1, 6, 6, 6, 6);
+		this.btnFlag = new CTextButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this.scenesMgr.getFonts().getFont(), this, 1, 6, 6, 6, 6);
 		this.btnFlag.getText().setText("1");
 		this.btnFlag.setAlpha(0.5f);
-		this.text_y = -32f * (float)Render.getHeight() / 1024f;
-		this.text_x = 710f * (float)Render.getWidth() / 768f;
+		this.text_y = -32f * Render.getHeight() / 1024f;
+		this.text_x = 710f * Render.getWidth() / 768f;
 		this.btnFlag.setTextDelta(this.text_x, this.text_y, 0f);
 		this.btnSlide = new CButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this, 0, 7, 7, 7, 7);
 		this.polos = new CSprite("@x@/gui.bin", "@x@/gui.png");
@@ -196,31 +186,31 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		this.btnSlide.enableTouch();
 		this.btnFlag.setFrame(6);
 		this.btnSlide.setFrame(7);
-		this.btnFlag.setPosite2(0f, (float)Render.getHeight() + this.btnFlag.getSizeY() * 0.62f);
+		this.btnFlag.setPosite2(0f, Render.getHeight() + this.btnFlag.getSizeY() * 0.62f);
 		this.btnFlag.setPositeZ(1f);
-		float num = (float)Render.getHeight() + this.btnFlag.getSizeY() * 0.35f;
-		this.btnSlide.setPosite2(this.btnFlag.getSizeX() * 0.1f, num);
+		float slideY = Render.getHeight() + this.btnFlag.getSizeY() * 0.35f;
+		this.btnSlide.setPosite2(this.btnFlag.getSizeX() * 0.1f, slideY);
 		this.btnSlide.setPositeZ(0.8f);
-		this.pixel = new CPixel(Utils.hexToColor(16777215));
+		this.pixel = new CPixel(Utils.hexToColor(0xffffff));
 		this.backTop = new CImage(this.pixel.getTexture());
-		this.backTop.setScale2((float)Render.getWidth(), (float)Render.getHeight());
+		this.backTop.setScale2(Render.getWidth(), Render.getHeight());
 		this.backTop.setPosite(0f, 0f, 1.5f);
 		this.backTop.setAlpha(0f);
-		this.polos.setPosite((float)Render.getWidth() / 2f, num, 0.9f);
-		this.btnResume = new CTextButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this.mgr1.getFonts().getFont(), this, 2, 1, 2, 1, 2);
-		this.btnMenu = new CTextButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this.mgr1.getFonts().getFont(), this, 3, 1, 2, 1, 2);
-		this.panelVote = new CTextButton("@x@/gui.bin", "@x@/gui.png", null, null, this.mgr1.getFonts().getFont(), this, 0, 12, 12, 12, 12);
+		this.polos.setPosite(Render.getWidth() / 2f, slideY, 0.9f);
+		this.btnResume = new CTextButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this.scenesMgr.getFonts().getFont(), this, 2, 1, 2, 1, 2);
+		this.btnMenu = new CTextButton("@x@/gui.bin", "@x@/gui.png", "res/s_select.wav", null, this.scenesMgr.getFonts().getFont(), this, 3, 1, 2, 1, 2);
+		this.panelVote = new CTextButton("@x@/gui.bin", "@x@/gui.png", null, null, this.scenesMgr.getFonts().getFont(), this, 0, 12, 12, 12, 12);
 		this.panelVote.setFrame(12);
 		this.panelVote.setPosite(0f, 0f, 1.8f);
-		this.panelVote.setPositeX(((CImage)this.images1[this.ll - 1]).getPositeX());
+		this.panelVote.setPositeX(((CImage)this.pages[this.pageCount - 1]).getPositeX());
 		this.panelVote.enableTouch();
-		this.btnVote = new CTextButton("@x@/gui.bin", "@x@/gui.png", null, null, this.mgr1.getFonts().getFont(), this, 4, 13, 13, 14, 14);
+		this.btnVote = new CTextButton("@x@/gui.bin", "@x@/gui.png", null, null, this.scenesMgr.getFonts().getFont(), this, 4, 13, 13, 14, 14);
 		this.btnVote.setFrame(13);
-		this.btnVote.setPosite((float)Render.getWidth() / 2f, this.panelVote.getSizeY() * 1f, 1.7f);
-		this.btnVote.setPositeX(((CImage)this.images1[this.ll - 1]).getPositeX());
+		this.btnVote.setPosite(Render.getWidth() / 2f, this.panelVote.getSizeY(), 1.7f);
+		this.btnVote.setPositeX(((CImage)this.pages[this.pageCount - 1]).getPositeX());
 		this.btnVote.enableTouch();
-		this.text_y = 70f * (float)Render.getHeight() / 1024f;
-		this.text_x = (float)Render.getWidth() / 2f;
+		this.text_y = 70f * Render.getHeight() / 1024f;
+		this.text_x = Render.getWidth() / 2f;
 		this.panelVote.setTextDelta(this.text_x, this.text_y, 0f);
 		this.panelVote.getText().setText(this.text_vote);
 		this.btnVote.getText().setText(this.text_goto);
@@ -229,8 +219,8 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		this.btnMenu.enableTouch();
 		this.btnResume.setFrame(1);
 		this.btnMenu.setFrame(1);
-		float num2 = 0.5f * ((float)Render.getHeight() - 3f * this.btnMenu.getSizeY());
-		Vector2 posite = new Vector2(this.btnFlag.getSizeX() * 0.5f, num2 + 0.5f * this.btnMenu.getSizeY());
+		float menuTop = 0.5f * (Render.getHeight() - 3f * this.btnMenu.getSizeY());
+		Vector2 posite = new Vector2(this.btnFlag.getSizeX() * 0.5f, menuTop + 0.5f * this.btnMenu.getSizeY());
 		this.btnResume.setPosite2(posite);
 		this.btnMenu.setPosite2(posite);
 		this.btnMenu.setPositeY(posite.y + 1.5f * this.btnMenu.getSizeY());
@@ -266,7 +256,7 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 			}
 			if (Fwk.getTouch().isDown() && !this.menu_up)
 			{
-				if (Fwk.getTouch().getPositeY() > (float)Render.getHeight() * 5f / 6f && Fwk.getTouch().getPositeX() > (float)Render.getWidth() - this.btnFlag.getSizeY() * 0.62f)
+				if (Fwk.getTouch().getPositeY() > Render.getHeight() * 5f / 6f && Fwk.getTouch().getPositeX() > Render.getWidth() - this.btnFlag.getSizeY() * 0.62f)
 				{
 					this.state = CComicsScene.E_STATE.DOWN;
 					this.btnVote.disableTouch();
@@ -275,15 +265,15 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 				else
 				{
 					this.is_down = true;
-					this.p_x0 = ((CImage)this.images1[0]).getPositeX();
-					this.p_n0 = (int)(-this.px0 / (float)Render.getWidth());
+					this.p_x0 = ((CImage)this.pages[0]).getPositeX();
+					this.p_n0 = (int)(-this.px0 / Render.getWidth());
 					if (this.p_n0 < 0)
 					{
 						this.p_n0 = 0;
 					}
-					if (this.p_n0 > this.ll - 1)
+					if (this.p_n0 > this.pageCount - 1)
 					{
-						this.p_n0 = this.ll - 1;
+						this.p_n0 = this.pageCount - 1;
 					}
 					this.x2 = (int)Fwk.getTouch().getPositeX();
 				}
@@ -298,14 +288,14 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 				{
 					this.is_down = false;
 					this.dx = 0;
-					this.px0 = ((CImage)this.images1[0]).getPositeX();
+					this.px0 = ((CImage)this.pages[0]).getPositeX();
 					if (this.state_move == 0)
 					{
 						if (this.px0 < this.p_x0)
 						{
-							if (this.p_x0 - this.px0 > (float)Render.getWidth() / 4f)
+							if (this.p_x0 - this.px0 > Render.getWidth() / 4f)
 							{
-								if (this.p_n0 < this.ll - 1)
+								if (this.p_n0 < this.pageCount - 1)
 								{
 									this.state_move = 2;
 									this.p_n0++;
@@ -322,7 +312,7 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 						}
 						if (this.px0 > this.p_x0)
 						{
-							if (this.px0 - this.p_x0 > (float)Render.getWidth() / 4f)
+							if (this.px0 - this.p_x0 > Render.getWidth() / 4f)
 							{
 								if (this.p_n0 > 0)
 								{
@@ -349,7 +339,7 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 			}
 			else
 			{
-				this.px0 = ((CImage)this.images1[0]).getPositeX();
+				this.px0 = ((CImage)this.pages[0]).getPositeX();
 				if (this.state_move == 1)
 				{
 					this.dx = (int)(1000f * Time.deltaTime);
@@ -361,70 +351,64 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 			}
 			if (this.state_move != 0)
 			{
-				if (this.state_move == 2 && ((CImage)this.images1[this.p_n0]).getPositeX() < 1000f * Time.deltaTime)
+				if (this.state_move == 2 && ((CImage)this.pages[this.p_n0]).getPositeX() < 1000f * Time.deltaTime)
 				{
 					this.state_move = 0;
 					this.p_n = this.p_n0;
-					for (int i = 0; i < this.ll; i++)
+					for (int i = 0; i < this.pageCount; i++)
 					{
-						float positeX2 = (float)((i - this.p_n0) * Render.getWidth());
-						((CImage)this.images1[i]).setPositeX(positeX2);
+						((CImage)this.pages[i]).setPositeX((i - this.p_n0) * Render.getWidth());
 					}
-					this.panelVote.setPositeX(((CImage)this.images1[this.ll - 1]).getPositeX());
-					this.btnVote.setPositeX((float)Render.getWidth() / 2f + ((CImage)this.images1[this.ll - 1]).getPositeX());
+					this.panelVote.setPositeX(((CImage)this.pages[this.pageCount - 1]).getPositeX());
+					this.btnVote.setPositeX(Render.getWidth() / 2f + ((CImage)this.pages[this.pageCount - 1]).getPositeX());
 				}
-				if (this.state_move == 1 && ((CImage)this.images1[this.p_n0]).getPositeX() > -1000f * Time.deltaTime)
+				if (this.state_move == 1 && ((CImage)this.pages[this.p_n0]).getPositeX() > -1000f * Time.deltaTime)
 				{
 					this.state_move = 0;
 					this.p_n = this.p_n0;
-					for (int j = 0; j < this.ll; j++)
+					for (int j = 0; j < this.pageCount; j++)
 					{
-						float positeX3 = (float)((j - this.p_n0) * Render.getWidth());
-						((CImage)this.images1[j]).setPositeX(positeX3);
+						((CImage)this.pages[j]).setPositeX((j - this.p_n0) * Render.getWidth());
 					}
-					this.panelVote.setPositeX(((CImage)this.images1[this.ll - 1]).getPositeX());
-					this.btnVote.setPositeX((float)Render.getWidth() / 2f + ((CImage)this.images1[this.ll - 1]).getPositeX());
+					this.panelVote.setPositeX(((CImage)this.pages[this.pageCount - 1]).getPositeX());
+					this.btnVote.setPositeX(Render.getWidth() / 2f + ((CImage)this.pages[this.pageCount - 1]).getPositeX());
 				}
 				if (this.state_move != 0)
 				{
-					for (int k = 0; k < this.ll; k++)
+					for (int k = 0; k < this.pageCount; k++)
 					{
-						float num = ((CImage)this.images1[k]).getPositeX();
-						num += (float)this.dx;
-						((CImage)this.images1[k]).setPositeX(num);
-						this.panelVote.setPositeX(((CImage)this.images1[this.ll - 1]).getPositeX());
-						this.btnVote.setPositeX((float)Render.getWidth() / 2f + ((CImage)this.images1[this.ll - 1]).getPositeX());
+						((CImage)this.pages[k]).setPositeX(((CImage)this.pages[k]).getPositeX() + this.dx);
+						this.panelVote.setPositeX(((CImage)this.pages[this.pageCount - 1]).getPositeX());
+						this.btnVote.setPositeX(Render.getWidth() / 2f + ((CImage)this.pages[this.pageCount - 1]).getPositeX());
 					}
 				}
 			}
 			else if (this.is_down)
 			{
-				for (int l = 0; l < this.ll; l++)
+				for (int l = 0; l < this.pageCount; l++)
 				{
-					float num2 = ((CImage)this.images1[l]).getPositeX();
-					num2 += (float)this.dx;
-					((CImage)this.images1[l]).setPositeX(num2);
+					((CImage)this.pages[l]).setPositeX(((CImage)this.pages[l]).getPositeX() + this.dx);
 				}
-				this.panelVote.setPositeX(((CImage)this.images1[this.ll - 1]).getPositeX());
-				this.btnVote.setPositeX((float)Render.getWidth() / 2f + ((CImage)this.images1[this.ll - 1]).getPositeX());
+				this.panelVote.setPositeX(((CImage)this.pages[this.pageCount - 1]).getPositeX());
+				this.btnVote.setPositeX(Render.getWidth() / 2f + ((CImage)this.pages[this.pageCount - 1]).getPositeX());
 			}
 		}
 		else if (this.state == CComicsScene.E_STATE.MENU)
 		{
 			if (Input.GetKeyDown(KeyCode.Escape))
 			{
-				this.f_resume();
+				this.resume();
 			}
-			if (Fwk.getTouch().isDown() && Fwk.getTouch().getPositeY() < (float)Render.getHeight() * 7.5f / 8f && Fwk.getTouch().getPositeY() > (float)Render.getHeight() * 7f / 8f && Fwk.getTouch().getPositeX() > (float)Render.getWidth() - this.btnFlag.getSizeY() * 0.62f)
+			if (Fwk.getTouch().isDown() && Fwk.getTouch().getPositeY() < Render.getHeight() * 7.5f / 8f && Fwk.getTouch().getPositeY() > Render.getHeight() * 7f / 8f && Fwk.getTouch().getPositeX() > Render.getWidth() - this.btnFlag.getSizeY() * 0.62f)
 			{
-				this.f_resume();
+				this.resume();
 			}
 			if (Fwk.getTouch().isDown())
 			{
-				float positeX4 = Fwk.getTouch().getPositeX();
-				float positeY = Fwk.getTouch().getPositeY();
-				float num3 = (this.btnSlide.getPositeX() - positeX4) * (this.btnSlide.getPositeX() - positeX4) + (this.btnSlide.getPositeY() - positeY) * (this.btnSlide.getPositeY() - positeY);
-				if (num3 < this.btnSlide.getSizeY() * this.btnSlide.getSizeX())
+				float touchX = Fwk.getTouch().getPositeX();
+				float touchY = Fwk.getTouch().getPositeY();
+				float distance = (this.btnSlide.getPositeX() - touchX) * (this.btnSlide.getPositeX() - touchX) + (this.btnSlide.getPositeY() - touchY) * (this.btnSlide.getPositeY() - touchY);
+				if (distance < this.btnSlide.getSizeY() * this.btnSlide.getSizeX())
 				{
 					this.slide_move = true;
 				}
@@ -438,35 +422,35 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 					{
 						this.btnSlide.setPositeX(this.btnFlag.getSizeX() * this.slide_end);
 					}
-					int num5 = (int)((Fwk.getTouch().getPositeX() - this.btnFlag.getSizeX() * this.slide_begin) / ((this.slide_end - this.slide_begin) * this.btnFlag.getSizeX()) * (float)this.ll);
-					if (num5 < 0)
+					int page = (int)((Fwk.getTouch().getPositeX() - this.btnFlag.getSizeX() * this.slide_begin) / ((this.slide_end - this.slide_begin) * this.btnFlag.getSizeX()) * (float)this.pageCount);
+					if (page < 0)
 					{
-						num5 = 0;
+						page = 0;
 					}
-					if (num5 > this.ll - 1)
+					if (page > this.pageCount - 1)
 					{
-						num5 = this.ll - 1;
+						page = this.pageCount - 1;
 					}
-					this.btnFlag.getText().setText((num5 + 1).ToString());
+					this.btnFlag.getText().setText((page + 1).ToString());
 				}
 				if (Fwk.getTouch().isUp())
 				{
-					int num7 = (int)((Fwk.getTouch().getPositeX() - this.btnFlag.getSizeX() * this.slide_begin) / ((this.slide_end - this.slide_begin) * this.btnFlag.getSizeX()) * (float)this.ll);
+					int page = (int)((Fwk.getTouch().getPositeX() - this.btnFlag.getSizeX() * this.slide_begin) / ((this.slide_end - this.slide_begin) * this.btnFlag.getSizeX()) * (float)this.pageCount);
 					this.slide_move = false;
 					this.state = CComicsScene.E_STATE.MOVE;
 					this.btnVote.enableTouch();
 					this.backTop.setAlpha(0f);
-					float num8 = this.btnFlag.getPositeY();
-					float num9 = this.btnSlide.getPositeY();
-					if (num8 < (float)Render.getHeight() + this.btnFlag.getSizeY() * 0.62f)
+					float flagY = this.btnFlag.getPositeY();
+					float slideY = this.btnSlide.getPositeY();
+					if (flagY < Render.getHeight() + this.btnFlag.getSizeY() * 0.62f)
 					{
-						num8 += this.btnFlag.getSizeY() * 0.62f;
-						num9 += this.btnFlag.getSizeY() * 0.62f;
-						this.btnFlag.setPositeY(num8);
-						this.btnSlide.setPositeY(num9);
-						this.polos.setPositeY(num9);
+						flagY += this.btnFlag.getSizeY() * 0.62f;
+						slideY += this.btnFlag.getSizeY() * 0.62f;
+						this.btnFlag.setPositeY(flagY);
+						this.btnSlide.setPositeY(slideY);
+						this.polos.setPositeY(slideY);
 					}
-					this.setPage(num7);
+					this.setPage(page);
 					this.dx = 0;
 					this.is_down = false;
 					this.slide_move = false;
@@ -477,9 +461,9 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 
 	public void setPage(int pn)
 	{
-		if (pn > this.ll - 1)
+		if (pn > this.pageCount - 1)
 		{
-			pn = this.ll - 1;
+			pn = this.pageCount - 1;
 		}
 		if (pn < 0)
 		{
@@ -487,15 +471,14 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		}
 		if (!this.slide_move)
 		{
-			this.btnSlide.setPositeX(this.btnFlag.getSizeX() * (this.slide_begin + (this.slide_end - this.slide_begin) * (float)pn / (float)(this.ll - 1)));
+			this.btnSlide.setPositeX(this.btnFlag.getSizeX() * (this.slide_begin + (this.slide_end - this.slide_begin) * (float)pn / (float)(this.pageCount - 1)));
 		}
-		for (int i = 0; i < this.ll; i++)
+		for (int i = 0; i < this.pageCount; i++)
 		{
-			float positeX = (float)(Render.getWidth() * (i - pn));
-			((CImage)this.images1[i]).setPositeX(positeX);
+			((CImage)this.pages[i]).setPositeX(Render.getWidth() * (i - pn));
 		}
-		this.panelVote.setPositeX(((CImage)this.images1[this.ll - 1]).getPositeX());
-		this.btnVote.setPositeX((float)Render.getWidth() / 2f + ((CImage)this.images1[this.ll - 1]).getPositeX());
+		this.panelVote.setPositeX(((CImage)this.pages[this.pageCount - 1]).getPositeX());
+		this.btnVote.setPositeX(Render.getWidth() / 2f + ((CImage)this.pages[this.pageCount - 1]).getPositeX());
 		this.btnFlag.setAlpha(0.5f);
 	}
 
@@ -509,38 +492,38 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 				this.btnVote.disableTouch();
 				this.btnFlag.setAlpha(1f);
 			}
-			else if (this.state == CComicsScene.E_STATE.MENU && Fwk.getTouch().getPositeY() < (float)Render.getHeight() * 5f / 6f)
+			else if (this.state == CComicsScene.E_STATE.MENU && Fwk.getTouch().getPositeY() < Render.getHeight() * 5f / 6f)
 			{
 				this.state = CComicsScene.E_STATE.MOVE;
 				this.btnFlag.setAlpha(0.5f);
 				this.btnVote.enableTouch();
 				this.backTop.setAlpha(0f);
-				float num = this.btnFlag.getPositeY();
-				float num2 = this.btnSlide.getPositeY();
-				if (num < (float)Render.getHeight() + 0.62f * this.btnFlag.getSizeY())
+				float flagY = this.btnFlag.getPositeY();
+				float slideY = this.btnSlide.getPositeY();
+				if (flagY < Render.getHeight() + 0.62f * this.btnFlag.getSizeY())
 				{
-					num += 0.62f * this.btnFlag.getSizeY();
-					num2 += 0.62f * this.btnFlag.getSizeY();
-					this.btnFlag.setPositeY(num);
-					this.btnSlide.setPositeY(num2);
-					this.polos.setPositeY(num2);
+					flagY += 0.62f * this.btnFlag.getSizeY();
+					slideY += 0.62f * this.btnFlag.getSizeY();
+					this.btnFlag.setPositeY(flagY);
+					this.btnSlide.setPositeY(slideY);
+					this.polos.setPositeY(slideY);
 				}
 			}
 		}
 		if (actId == 2 && this.state == CComicsScene.E_STATE.MENU)
 		{
-			this.f_resume();
+			this.resume();
 		}
 		if (actId == 3 && this.state == CComicsScene.E_STATE.MENU)
 		{
 			MonoBehaviour.print("menu=" + Fwk.getTouch().getPositeY());
-			this.mgr1.switchScene(typeof(CMenuScene));
+			this.scenesMgr.switchScene(typeof(CMenuScene));
 		}
 		if (actId == 4 && this.state == CComicsScene.E_STATE.MOVE)
 		{
 			if (!this.send_vote)
 			{
-				this.mgr1.getGame().getGan().get_vote();
+				this.scenesMgr.getGame().getGan().get_vote();
 				this.send_vote = true;
 			}
 			Application.OpenURL(this.fb_url);
@@ -552,33 +535,33 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 		if (this.state == CComicsScene.E_STATE.DOWN)
 		{
 			this.btnFlag.setAlpha(1f);
-			int num = (int)(-this.px0 / (float)Render.getWidth());
-			if (num < 0)
+			int page = (int)(-this.px0 / Render.getWidth());
+			if (page < 0)
 			{
-				num = 0;
+				page = 0;
 			}
-			if (num > this.ll - 1)
+			if (page > this.pageCount - 1)
 			{
-				num = this.ll - 1;
+				page = this.pageCount - 1;
 			}
-			this.btnFlag.getText().setText((num + 1).ToString());
-			this.btnSlide.setPositeX(this.btnFlag.getSizeX() * (1f * this.slide_begin + 1f * (this.slide_end - this.slide_begin) * (float)num / (float)(this.ll - 1)));
-			float num2 = this.btnFlag.getPositeY();
-			float num3 = this.btnSlide.getPositeY();
-			if (num2 > (float)Render.getHeight())
+			this.btnFlag.getText().setText((page + 1).ToString());
+			this.btnSlide.setPositeX(this.btnFlag.getSizeX() * (this.slide_begin + (this.slide_end - this.slide_begin) * (float)page / (float)(this.pageCount - 1)));
+			float flagY = this.btnFlag.getPositeY();
+			float slideY = this.btnSlide.getPositeY();
+			if (flagY > Render.getHeight())
 			{
-				num2 -= this.speed_down * Time.deltaTime;
-				num3 -= this.speed_down * Time.deltaTime;
-				if (num2 < (float)Render.getHeight())
+				flagY -= this.speed_down * Time.deltaTime;
+				slideY -= this.speed_down * Time.deltaTime;
+				if (flagY < Render.getHeight())
 				{
-					num3 += (float)Render.getHeight() - num2;
-					num2 = (float)Render.getHeight();
+					slideY += Render.getHeight() - flagY;
+					flagY = Render.getHeight();
 					this.state = CComicsScene.E_STATE.MENU;
 					this.btnVote.disableTouch();
 				}
-				this.btnFlag.setPositeY(num2);
-				this.polos.setPositeY(num3);
-				this.btnSlide.setPositeY(num3);
+				this.btnFlag.setPositeY(flagY);
+				this.polos.setPositeY(slideY);
+				this.btnSlide.setPositeY(slideY);
 				this.backTop.setAlpha(this.backTop.getAlpha() + this.alpha_koef * Time.deltaTime);
 			}
 			else
@@ -587,9 +570,9 @@ public class CComicsScene : CDarkScene, IActionsReceiver, ITouchHierarchi
 				this.btnVote.disableTouch();
 			}
 		}
-		for (int i = 0; i < this.ll; i++)
+		for (int i = 0; i < this.pageCount; i++)
 		{
-			((CImage)this.images1[i]).draw();
+			((CImage)this.pages[i]).draw();
 		}
 		if (this.state == CComicsScene.E_STATE.MENU || this.state == CComicsScene.E_STATE.DOWN)
 		{

@@ -26,7 +26,7 @@ public class CDarkScene : CScene
 
 	private const float MAX_ALPHA = 0.5f;
 
-	public CScenesMgr mgr1;
+	public CScenesMgr scenesMgr;
 
 	private CTexture pixelTex;
 
@@ -36,7 +36,7 @@ public class CDarkScene : CScene
 
 	public CDarkScene(CScenesMgr _mgr, object param) : base(_mgr, param)
 	{
-		this.mgr1 = _mgr;
+		this.scenesMgr = _mgr;
 	}
 
 	public override void init()
@@ -50,7 +50,7 @@ public class CDarkScene : CScene
 		((Texture2D)this.pixelTex.orignTex).Apply();
 		this.pixel = new CImage(this.pixelTex);
 		this.pixel.setPositeZ(-10f);
-		this.pixel.setScale2((float)Render.getWidth(), (float)Render.getHeight());
+		this.pixel.setScale2(Render.getWidth(), Render.getHeight());
 		this.pixel.setAlpha(0f);
 		this.pushes = new LinkedList<CDarkScene.CPush>();
 	}
@@ -59,7 +59,7 @@ public class CDarkScene : CScene
 	{
 		if (this.isInited())
 		{
-			UnityEngine.Object.DestroyImmediate((Texture2D)this.pixelTex.orignTex);
+			UnityEngine.Object.DestroyImmediate(this.pixelTex.orignTex);
 			this.pixel.release();
 		}
 		base.release();
@@ -70,18 +70,18 @@ public class CDarkScene : CScene
 		base.process();
 		if (this.pushes.Count > 0 && !this.pushes.Last.Value.pushVoid)
 		{
-			if (this.pixel.getAlpha() < 0.5f)
+			if (this.pixel.getAlpha() < MAX_ALPHA)
 			{
-				this.pixel.setAlpha(this.pixel.getAlpha() + 1.5f * Timer.delta);
-				if (this.pixel.getAlpha() > 0.5f)
+				this.pixel.setAlpha(this.pixel.getAlpha() + ALPHA_SPEED * Timer.delta);
+				if (this.pixel.getAlpha() > MAX_ALPHA)
 				{
-					this.pixel.setAlpha(0.5f);
+					this.pixel.setAlpha(MAX_ALPHA);
 				}
 			}
 		}
 		else if (this.pixel.getAlpha() > 0f)
 		{
-			this.pixel.setAlpha(this.pixel.getAlpha() - 1.5f * Timer.delta);
+			this.pixel.setAlpha(this.pixel.getAlpha() - ALPHA_SPEED * Timer.delta);
 			if (this.pixel.getAlpha() < 0f)
 			{
 				this.pixel.setAlpha(0f);

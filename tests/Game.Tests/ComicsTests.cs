@@ -14,7 +14,7 @@ public class ComicsTests
 
     static float page(CComicsScene scene)
     {
-        return -((CImage)Peek.get<ArrayList>(scene, "images1")[0]).getPositeX() / Render.getWidth();
+        return -((CImage)Peek.get<ArrayList>(scene, "pages")[0]).getPositeX() / Render.getWidth();
     }
 
     static void drag(int from, int to)

@@ -136,7 +136,7 @@ public class CMessage : CBack, IActionsReceiver, ITouchHierarchi
         btnIndex = -1;
         quitIndex = -1;
         escapeDown = Input.GetKeyDown(KeyCode.Escape);
-        text = new CStaticText(darkScene.mgr1.getFonts().getFont());
+        text = new CStaticText(darkScene.scenesMgr.getFonts().getFont());
         text.setLineWidth(Render.getWidth() / 3f);
         text.setText(texts[0]);
         text.setColor(Color.black);
@@ -164,12 +164,12 @@ public class CMessage : CBack, IActionsReceiver, ITouchHierarchi
         } else if (texts.Length == 4 && buts.Length == 0) {
             buttons = new CPart[3];
             buttons[0] = new CPart();
-            buttons[0].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 0, -1, 9, 10, 9);
+            buttons[0].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.scenesMgr.getFonts().getFont(), this, 0, -1, 9, 10, 9);
             buttons[1] = new CPart();
-            buttons[1].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 1, -1, 9, 10, 9);
+            buttons[1].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.scenesMgr.getFonts().getFont(), this, 1, -1, 9, 10, 9);
             buttons[1].sprite.setTransform(E_TRANSFORM.MIRROR);
             buttons[2] = new CPart();
-            buttons[2].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.mgr1.getFonts().getFont(), this, 2, -1, 9, 10, 9);
+            buttons[2].sprite = new CTextButton(DB.TUTORIAL_BIN, DB.TUTORIAL_IMG, DB.SELECT_SND, null, darkScene.scenesMgr.getFonts().getFont(), this, 2, -1, 9, 10, 9);
             createBack(buttons[0].sprite.getSizeX() * 1.25f, text.getSizeY() + buttons[0].sprite.getSizeY() * 5f);
             float gap = (getSizeY() - text.getSizeY() - buttons[0].sprite.getSizeY() * 3f) / 5f;
             float y;
