@@ -19,7 +19,7 @@ public class CPixel : CObject
   {
     base.release();
 
-    Object.DestroyImmediate((Texture2D)pixelTex.orignTex);
+    Object.DestroyImmediate(pixelTex.orignTex);
   }
 
   public CTexture getTexture()

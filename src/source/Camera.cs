@@ -56,7 +56,7 @@ public class CCamera : CRelator
 
   public Vector3 fromScreenCoords(IGraphics graphics, Vector2 posite)
   {
-    return Utils.fromScreenCoords(getCamera(), graphics, graphics.depreparePosite((Vector3)posite));
+    return Utils.fromScreenCoords(getCamera(), graphics, graphics.depreparePosite(posite));
   }
 
   public Vector2 toScreenCoords(IGraphics graphics, Vector3 posite)

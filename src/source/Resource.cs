@@ -64,8 +64,7 @@ public class CResource : CObject
   public CResource(WWW www, string realPath)
   {
     if (getResourceType(www.url) == E_RESOURCE.SOUND) {
-      AudioClip audioClip = null;
-      audioClip = www.audioClip;
+      AudioClip audioClip = www.audioClip;
       if (audioClip != null) {
         create(www.url, www.bytes, audioClip, true);
       }
@@ -93,7 +92,7 @@ public class CResource : CObject
 
       MemoryStream ms = new MemoryStream();
       BinaryWriter bw = new BinaryWriter(ms);
-      bw.Write(5);
+      bw.Write((int)CRYPT_TYPE);
       Utils.writeArray(bw, bytes);
       ms.Position = 4;
 

@@ -61,7 +61,7 @@ public class CFont : CObject
 			c.ch.release();
 		}
 		Fwk.getStats().freeVideoMem( (Texture2D)tex.orignTex );
-		UnityEngine.Object.DestroyImmediate( (Texture2D)tex.orignTex );
+		UnityEngine.Object.DestroyImmediate( tex.orignTex );
 	}
 
 	public void useChars( string text )

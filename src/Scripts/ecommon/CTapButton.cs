@@ -84,8 +84,7 @@ public class CTapButton : CSprite, IObject3D, IPreDrawable, ITapButton, ITouched
 	{
 		Vector2 spritePosite = Utils.toScreenCoords( getCamera(), getGraphics(), getPosite() );
 		CRect buttonRect = new CRect( getMinX()+spritePosite.x, getMinY()+spritePosite.y, getSizeX(), getSizeY() );
-		bool res = buttonRect.isCrossed( touchPosite, Platform.getFingerSize() );
-		return res;
+		return buttonRect.isCrossed( touchPosite, Platform.getFingerSize() );
 	}
 
 	public void onTouchBegin( Vector2 posite )

@@ -270,20 +270,17 @@ public class CSprite : CDrawableMesh, IObject3D, IDrawable, IPreDrawable, ISprit
 	
 	public float getFrameSizeX(int frameNum)
 	{
-		Vector3 ret = getFrameSize(frameNum);
-		return ret.x;
+		return getFrameSize(frameNum).x;
 	}
 	
 	public float getFrameSizeY(int frameNum)
 	{
-		Vector3 ret = getFrameSize(frameNum);
-		return ret.y;
+		return getFrameSize(frameNum).y;
 	}
 	
 	public float getFrameSizeZ(int frameNum)
 	{
-		Vector3 ret = getFrameSize(frameNum);
-		return ret.z;
+		return getFrameSize(frameNum).z;
 	}
 	
 	public Vector3 getFrameMax(int frameNum)
@@ -298,20 +295,17 @@ public class CSprite : CDrawableMesh, IObject3D, IDrawable, IPreDrawable, ISprit
 	
 	public float getFrameMaxX(int frameNum)
 	{
-		Vector3 ret = getFrameMax(frameNum);
-		return ret.x;
+		return getFrameMax(frameNum).x;
 	}
 	
 	public float getFrameMaxY(int frameNum)
 	{
-		Vector3 ret = getFrameMax(frameNum);
-		return ret.y;
+		return getFrameMax(frameNum).y;
 	}
 	
 	public float getFrameMaxZ(int frameNum)
 	{
-		Vector3 ret = getFrameMax(frameNum);
-		return ret.z;
+		return getFrameMax(frameNum).z;
 	}
 	
 	public Vector3 getFrameMin(int frameNum)
@@ -326,20 +320,17 @@ public class CSprite : CDrawableMesh, IObject3D, IDrawable, IPreDrawable, ISprit
 	
 	public float getFrameMinX(int frameNum)
 	{
-		Vector3 ret = getFrameMin(frameNum);
-		return ret.x;
+		return getFrameMin(frameNum).x;
 	}
 	
 	public float getFrameMinY(int frameNum)
 	{
-		Vector3 ret = getFrameMin(frameNum);
-		return ret.y;
+		return getFrameMin(frameNum).y;
 	}
 	
 	public float getFrameMinZ(int frameNum)
 	{
-		Vector3 ret = getFrameMin(frameNum);
-		return ret.z;
+		return getFrameMin(frameNum).z;
 	}
 	
 	public Vector3 getFrameCenter(int frameNum)
@@ -354,20 +345,17 @@ public class CSprite : CDrawableMesh, IObject3D, IDrawable, IPreDrawable, ISprit
 	
 	public float getFrameCenterX(int frameNum)
 	{
-		Vector3 ret = getFrameCenter(frameNum);
-		return ret.x;
+		return getFrameCenter(frameNum).x;
 	}
 	
 	public float getFrameCenterY(int frameNum)
 	{
-		Vector3 ret = getFrameCenter(frameNum);
-		return ret.y;
+		return getFrameCenter(frameNum).y;
 	}
 	
 	public float getFrameCenterZ(int frameNum)
 	{
-		Vector3 ret = getFrameCenter(frameNum);
-		return ret.z;
+		return getFrameCenter(frameNum).z;
 	}
 	
 	public void setAnimSpeed(float speed)
