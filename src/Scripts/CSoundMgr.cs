@@ -226,9 +226,9 @@ public class CSoundsMgr : CRelator
 							node.Value.sound.free();
 						}
 
-						LinkedListNode<CQueue> oldNode = node.Next;
+						LinkedListNode<CQueue> nextNode = node.Next;
 						queues.Remove(node);
-						node = oldNode;
+						node = nextNode;
 						removed = true;
 					}
 					else 
@@ -308,7 +308,7 @@ public class CSoundsMgr : CRelator
 				}
 			}
 
-			Boolean distance = true;
+			Boolean inRange = true;
 
 			if (emptySource != null && sound.isLocate())
 			{
@@ -316,7 +316,7 @@ public class CSoundsMgr : CRelator
 
 				if (diff.magnitude > maxDistance)
 				{
-					distance = false;
+					inRange = false;
 				}
 			}
 
@@ -347,7 +347,7 @@ public class CSoundsMgr : CRelator
 
 			if (sound.isLooped())
 			{
-				if (distance)
+				if (inRange)
 				{
 					if (equalsSource != null)
 					{
@@ -425,7 +425,7 @@ public class CSoundsMgr : CRelator
 					return E_RESULT.LATER;
 				}
 			}
-			else if (emptySource != null && diffTimeEnabled && distance)
+			else if (emptySource != null && diffTimeEnabled && inRange)
 			{
 				if (addSoundToSource(sound, emptySource))
 				{

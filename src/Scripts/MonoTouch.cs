@@ -196,10 +196,10 @@ public class CMonoTouch : CRelator
         bool anyEmptyTouchBegin = false;
         bool anyEmptyTouchEnd = false;
 
-        float oldValueToTouch = float.MaxValue;
-        float newValueToTouch;
+        float bestDistance = float.MaxValue;
+        float distance;
 
-        bool isDialogExist = !CGuiDialog.isExists();
+        bool noDialog = !CGuiDialog.isExists();
 
         if (Platform.isSupportMouse())
         {
@@ -210,14 +210,14 @@ public class CMonoTouch : CRelator
                     anyEmptyTouchBegin = true;
                     for (LinkedListNode<ITouched> i = touchs.First; i != null; i = i.Next)
                     {
-                        newValueToTouch = (i.Value.getTouchCenter() - (Vector2)Input.mousePosition).magnitude;
+                        distance = (i.Value.getTouchCenter() - (Vector2)Input.mousePosition).magnitude;
                         if (i.Value.isTouchEnabled())
                         {
-                            if (isDialogExist && i.Value.isTouchSelected(Input.mousePosition))
+                            if (noDialog && i.Value.isTouchSelected(Input.mousePosition))
                             {
-                                if (selectedTouch == null || newValueToTouch < oldValueToTouch)
+                                if (selectedTouch == null || distance < bestDistance)
                                 {
-                                    oldValueToTouch = newValueToTouch;
+                                    bestDistance = distance;
                                     selectedTouch = i.Value;
                                 }
                             }
@@ -237,7 +237,7 @@ public class CMonoTouch : CRelator
             }
             else
             {
-                if (selectedTouch.isTouchEnabled() && isDialogExist)
+                if (selectedTouch.isTouchEnabled() && noDialog)
                 {
                     if (Input.GetKeyUp(KeyCode.Mouse0))
                     {
@@ -300,14 +300,14 @@ public class CMonoTouch : CRelator
                         anyEmptyTouchBegin = true;
                         for (LinkedListNode<ITouched> j = touchs.First; j != null; j = j.Next)
                         {
-                            newValueToTouch = (j.Value.getTouchCenter() - (Vector2)Input.touches[i].position).magnitude;
+                            distance = (j.Value.getTouchCenter() - Input.touches[i].position).magnitude;
                             if (j.Value.isTouchEnabled())
                             {
-                                if (isDialogExist && j.Value.isTouchSelected(Input.touches[i].position))
+                                if (noDialog && j.Value.isTouchSelected(Input.touches[i].position))
                                 {
-                                    if (selectedTouch == null || newValueToTouch < oldValueToTouch)
+                                    if (selectedTouch == null || distance < bestDistance)
                                     {
-                                        oldValueToTouch = newValueToTouch;
+                                        bestDistance = distance;
                                         selectedTouch = j.Value;
                                     }
                                 }
@@ -328,7 +328,7 @@ public class CMonoTouch : CRelator
             }
             else
             {
-                if (selectedTouch.isTouchEnabled() && isDialogExist)
+                if (selectedTouch.isTouchEnabled() && noDialog)
                 {
                     for (int i = 0; i < Input.touchCount; i++)
                     {
@@ -375,7 +375,7 @@ public class CMonoTouch : CRelator
                 {
                     if (i.Value.isEmptyTouchEnabled())
                     {
-                        if (isDialogExist)
+                        if (noDialog)
                         {
                             i.Value.onTouchBeginEmpty(getPosite2());
                         }
@@ -392,7 +392,7 @@ public class CMonoTouch : CRelator
                 {
                     if (i.Value.isEmptyTouchEnabled())
                     {
-                        if (isDialogExist)
+                        if (noDialog)
                         {
                             i.Value.onTouchEndEmpty(getPosite2());
                         }

@@ -81,19 +81,19 @@ public class CFont : CObject
 					findFreeCell( out cellI, out cellJ );
 					if ( cellI>=0 && cellJ>=0 )
 					{
-						CCharData fontData = this.fontData.findChar( text[i] );
-						if ( fontData==null )
+						CCharData charData = this.fontData.findChar( text[i] );
+						if ( charData==null )
 							error( "char data for '"+text[i]+"' not found" );
 						CCache cache = new CCache();
 						cache.ch = new CChar( this, cellI*regionWidth+1, cellJ*regionHeight+1, 
-							fontData.getWidth(), fontData.getHeight(), fontData.getDeltaX(), -fontData.getDeltaY()-fontData.getHeight(),
-							fontData.getRealWidth() );
+							charData.getWidth(), charData.getHeight(), charData.getDeltaX(), -charData.getDeltaY()-charData.getHeight(),
+							charData.getRealWidth() );
 						for ( int x=0; x<regionWidth; x++ )
 						for ( int y=0; y<regionHeight; y++ )
 						{
 							tex.getOrign2D().SetPixel( cellI*regionWidth+x, tex.height-1-cellJ*regionHeight-y, new Color(0,0,0,0) );
 						}
-						fontData.drawToTexture( tex.getOrign2D(), (int)cache.ch.getTexStartX(), (int)cache.ch.getTexStartY() );
+						charData.drawToTexture( tex.getOrign2D(), (int)cache.ch.getTexStartX(), (int)cache.ch.getTexStartY() );
 						saveChanges = true;
 						cache.uses = 1;
 						cache.i = cellI;
