@@ -425,7 +425,7 @@ public class CResourcesMgr : CRelator
                 message("Resources:");
                 foreach (string i in resources.Keys)
                 {
-                    message("   " + i.ToString());
+                    message("   " + i);
                 }
             }
             else

@@ -71,7 +71,7 @@ public class CMeshesMgr : CObject
         {
             CCache cash = new CCache();
             cash.spriteData = spriteData;
-            cash.meshes = new Mesh[8][];
+            cash.meshes = new Mesh[(int)E_TRANSFORM.COUNT][];
             cash.uses = 1;
             sprites.Add(spriteData, cash);
         }

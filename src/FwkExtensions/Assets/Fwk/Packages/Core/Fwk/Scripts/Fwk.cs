@@ -42,8 +42,7 @@ public class Fwk
         ready   = false;
         tmpRecords = new LinkedList<CRecord>();
 
-        DateTime now = DateTime.Now;
-        startTime = now.Ticks;
+        startTime = DateTime.Now.Ticks;
 
         ////////////////////////////
         // get config information //
