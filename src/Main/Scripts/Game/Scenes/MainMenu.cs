@@ -13,7 +13,7 @@ public class CMainMenu : CObject, IActionsReceiver
             null,
             scene.getMgr().getFonts().getFont(),
             this,
-            2, 1, 2, 1, 2
+            ACTION_EPISODES, 1, 2, 1, 2
         );
         btnEpisode.getText().setText("read");
         btnEpisode.enableTouch();
@@ -25,7 +25,7 @@ public class CMainMenu : CObject, IActionsReceiver
             null,
             scene.getMgr().getFonts().getFont(),
             this,
-            4, 3, 4, 3, 4
+            ACTION_SHOP, 3, 4, 3, 4
         );
         btnShop.getText().setText("get the game");
         btnShop.enableTouch();
