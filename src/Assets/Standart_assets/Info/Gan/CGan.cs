@@ -6,27 +6,27 @@ public class CGan
 	public class CStatisticMessage
 	{
 		public string gameVersion;
-		public string secondStr;
+		public string action;
 		public string property;
 		public int value;
 		
-		public CStatisticMessage(string secondStr, string property, int value)
+		public CStatisticMessage(string action, string property, int value)
 		{
 			this.gameVersion = CGan.getGameVersion();
-			this.secondStr = secondStr;
+			this.action = action;
 			this.property = property;
 			this.value = value;
 		}
 						
 		public bool selfSend()
 		{
-			return Plugins.getGan().trackEvent(gameVersion, secondStr, property, value);
+			return Plugins.getGan().trackEvent(gameVersion, action, property, value);
 		}
 
 		public void save(BinaryWriter bin)
 		{
 			bin.Write(gameVersion);
-			bin.Write(secondStr);
+			bin.Write(action);
 			bin.Write(property);
 			bin.Write(value);
 		}
@@ -34,7 +34,7 @@ public class CGan
 		public void load(BinaryReader bin)
 		{
 			gameVersion = bin.ReadString();
-			secondStr = bin.ReadString();
+			action = bin.ReadString();
 			property = bin.ReadString();
 			value = bin.ReadInt32();			
 		}
