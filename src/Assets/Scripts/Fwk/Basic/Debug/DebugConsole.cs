@@ -263,16 +263,16 @@ public class CDebugConsole : CRelator, IConsole
 
     		CCommand cmd = new CCommand(command);
 
-    		LinkedListNode<CObject> record = all.First;
-    		while (record != null)
+    		LinkedListNode<CObject> itrObject = all.First;
+    		while (itrObject != null)
     		{
-    			f = record.Value.onConsole(cmd);
+    			f = itrObject.Value.onConsole(cmd);
     			if (f)
     			{
     				founded = f;
     			}
 
-    			record = record.Next;
+    			itrObject = itrObject.Next;
     		}
     	}
 
